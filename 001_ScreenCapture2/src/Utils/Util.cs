@@ -22,15 +22,17 @@ namespace Utils
 
         public static string GetDirectlink(int pageId)
         {
-            return null;
+            return GetDirectlink(false, pageId);
         }
         public static string GetDirectlink(bool isDownloadLink, int downloadId)
         {
-            return null;
+            // The address of a page or a download on the vendor's server (main or backup, as BWs says).
+            return string.Format("{0}{1}?id={2}", ScreenCapture2.Preferences.Preferences.Current.Services.BaseUrl, isDownloadLink ? "download.php" : "page.php", downloadId);
         }
         #region Prozedures
         public static void DoEvents()
         {
+            Application.DoEvents();
         }
 
         /// <summary>
@@ -47,6 +49,10 @@ namespace Utils
         /// <param name="standby">standby?</param>
         public static void WindowsShutdown(bool standby)
         {
+            if (standby)
+                SetSuspendState(false, false, false);
+            else
+                System.Diagnostics.Process.Start("shutdown", "/s /t 0");
         }
         /// <remarks>
         /// Converts a byte array to a string of hexadecimal characters
@@ -55,11 +61,15 @@ namespace Utils
         /// <returns>converted string</returns>
         public static string BytesToHex(byte[] bytes)
         {
-            return null;
+            StringBuilder hex = new StringBuilder(bytes.Length * 2);
+            foreach (byte b in bytes)
+                hex.Append(b.ToString("x2"));
+            return hex.ToString();
         }
 
         public static void ExitApplication()
         {
+            Application.Exit();
         }
         #endregion
         /// <summary>
@@ -68,6 +78,14 @@ namespace Utils
         /// <returns></returns>
         public static IWebProxy GetProxy()
         {
+            ScreenCapture2.Preferences.SettingsPreferences.ServiceUrls urls = ScreenCapture2.Preferences.Preferences.Current.Services;
+            if (urls.ProxyUse)
+            {
+                WebProxy proxy = new WebProxy(urls.ProxyUrl, urls.ProxyPort);
+                if (!string.IsNullOrEmpty(urls.ProxyUser))
+                    proxy.Credentials = new NetworkCredential(urls.ProxyUser, urls.ProxyPw);
+                return proxy;
+            }
             return null;
         }
 
@@ -95,6 +113,12 @@ namespace Utils
         /// <param name="milliseconds"></param>
         public static void Wait2(int milliseconds)
         {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (DateTime.Now < end)
+            {
+                DoEvents();
+                System.Threading.Thread.Sleep(1);
+            }
         }
     }
 

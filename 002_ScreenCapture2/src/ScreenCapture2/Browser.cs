@@ -17,6 +17,14 @@ namespace ScreenCapture2 {
         }
 
         /// <summary>
+        /// Opens the page at url, as if it were entered in TB_url.
+        /// </summary>
+        public Browser(string url) : this() {
+            TB_url.Text = url;
+            TB_url_KeyDown(TB_url, new KeyEventArgs(Keys.Enter));
+        }
+
+        /// <summary>
         /// The control is created lazily. Every Enter press attaches one more DocumentCompleted
         /// handler, so after n navigations the rewrite runs n times per page load.
         /// </summary>
@@ -51,6 +59,10 @@ namespace ScreenCapture2 {
         }
 
         private void Browser_FormClosed(object sender, FormClosedEventArgs e) {
+            if (webBrowser != null) {
+                webBrowser.Dispose();
+                webBrowser = null;
+            }
         }
 
         private string addStyleInternal(string docString) {
@@ -98,9 +110,15 @@ namespace ScreenCapture2 {
         }
 
         /// <summary>
-        /// The three flags are ignored, and the text is returned unchanged.
+        /// Removes the style blocks, the linked style sheets and the style attributes, as the flags say.
         /// </summary>
         private string disableStyles(string docString, bool disableInternal, bool disableExternal, bool disableInline) {
+            if (disableInternal)
+                docString = Regex.Replace(docString, "(?is)<style\\b[^>]*>.*?</style\\s*>", string.Empty);
+            if (disableExternal)
+                docString = Regex.Replace(docString, "(?i)<link\\b[^>]*\\brel\\s*=\\s*[\"']?stylesheet\\b[^>]*>", string.Empty);
+            if (disableInline)
+                docString = Regex.Replace(docString, "(?i)\\s+style\\s*=\\s*(\"[^\"]*\"|'[^']*'|[^\\s>]+)", string.Empty);
             return docString;
         }
 
@@ -112,6 +130,23 @@ namespace ScreenCapture2 {
         }
 
         private void InitializeComponent() {
+            this.tableLayoutPanel1 = new TableLayoutPanel();
+            this.TB_url = new TextBox();
+            this.tableLayoutPanel1.SuspendLayout();
+            this.SuspendLayout();
+            this.tableLayoutPanel1.ColumnCount = 1;
+            this.tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+            this.tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.AutoSize));
+            this.tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
+            this.tableLayoutPanel1.Controls.Add(this.TB_url, 0, 0);
+            this.tableLayoutPanel1.Dock = DockStyle.Fill;
+            this.TB_url.Dock = DockStyle.Fill;
+            this.TB_url.KeyDown += new KeyEventHandler(this.TB_url_KeyDown);
+            this.ClientSize = new System.Drawing.Size(800, 600);
+            this.Controls.Add(this.tableLayoutPanel1);
+            this.Text = "Browser";
+            this.tableLayoutPanel1.ResumeLayout(false);
+            this.ResumeLayout(false);
         }
     }
 }

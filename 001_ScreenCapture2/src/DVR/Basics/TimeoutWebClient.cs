@@ -9,23 +9,25 @@ namespace DVR.Basics
     public class TimeoutWebClient : WebClient
     {
         /// <summary>
-        /// Backing field for TimeOut; the getter returns 0 and the setter discards the value, so
-        /// this field is never read.
+        /// Backing field for TimeOut, in milliseconds; GetWebRequest applies it.
         /// </summary>
         private int _timeOut;
 
         public int TimeOut
         {
-            get { return 0; }
-            set { }
+            get { return _timeOut; }
+            set { _timeOut = value; }
         }
 
         /// <summary>
-        /// Returns null on every call.
+        /// The request with TimeOut applied (when it is above 0).
         /// </summary>
         protected override WebRequest GetWebRequest(Uri address)
         {
-            return null;
+            WebRequest request = base.GetWebRequest(address);
+            if (_timeOut > 0)
+                request.Timeout = _timeOut;
+            return request;
         }
     }
 }

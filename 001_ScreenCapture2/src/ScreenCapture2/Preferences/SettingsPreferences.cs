@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Reflection;
 using Basics.Constants;
 
@@ -9,6 +11,15 @@ namespace ScreenCapture2.Preferences {
 
 
 		public SettingsPreferences () {
+			Section = LoadSection<SettingsSection>("SettingsSection");
+			Services = new ServiceUrls { Section = Section };
+		}
+
+		/// <summary>
+		/// A folder stored as a relative path lies in the program's folder.
+		/// </summary>
+		static string ProgramPath (string folder) {
+			return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, folder ?? "");
 		}
 
 
@@ -16,232 +27,230 @@ namespace ScreenCapture2.Preferences {
 		string outputPath;
 		string tempPath;
 		/// <summary>
-		/// Always returns null, even right after a set, so callers that build paths from it must
-		/// handle null.
+		/// The stored folder; a relative one lies in the program's folder.
 		/// </summary>
 		public string OutputPath {
 			get {
-				return null;
+				return ProgramPath(Section.OutputPath);
 			}
 			set {
+				Section.OutputPath = value;
 			}
 		}
 
 
 		public bool ShowMsgWebServerActive {
-			get { return false;   }
-			set                  { }
+			get { return Section.ShowMsgWebServerActive; }
+			set { Section.ShowMsgWebServerActive = value; }
 		}
 
 
 		public bool ShowLegal {
-			get { return false; }
-			set                  { }
+			get { return Section.ShowLegal; }
+			set { Section.ShowLegal = value; }
 		}
 
 
 		public string TemporaryFolder {
 			get {
-				return null;
+				return ProgramPath(Section.TemporaryFolder);
 			}
 			set {
+				Section.TemporaryFolder = value;
 			}
 		}
 
 
 		public string LogfilesFolder {
 			get {
-				return null;
+				return ProgramPath(Section.LogfilesFolder);
 			}
 			set {
+				Section.LogfilesFolder = value;
 			}
 		}
 
 
 		/// <summary>
-		/// Read-only and always null, so nothing may combine it with a file name unchecked.
+		/// Read-only: a folder in the system's temporary folder.
 		/// </summary>
 		public string TempSupportRequestFolder {
 			get {
-				return null;
+				return Path.Combine(Path.GetTempPath(), SettingsSection.ProductName + "Support");
 			}
 		}
 
 
 
 		/// <summary>
-		/// Always 0 and never incremented by the setter, so any count-based check sees a fresh
-		/// install on every start.
+		/// The starts counted since the last update; Form1 counts them at each start.
 		/// </summary>
 		public long StartsSinceLastUpdate {
-			get { return 0L; }
-			set                 { }
+			get { return Section.StartsSinceLastUpdate; }
+			set { Section.StartsSinceLastUpdate = value; }
 		}
 
 
 		public string VersionString {
-			get { return null; }
-			set                 { }
+			get { return Section.VersionString; }
+			set { Section.VersionString = value; }
 		}
 
 
 
 		/// <summary>
-		/// The full, app and web variants all report CaptureInSourceRes regardless of what was
-		/// stored.
+		/// The OutputResMode integers of the section, as CaptureRes.
 		/// </summary>
 		public CaptureRes CaptureRes {
-			get { return CaptureRes.CaptureInSourceRes; }
-			set { }
+			get { return (CaptureRes)Section.OutputResMode; }
+			set { Section.OutputResMode = (int)value; }
 		}
 
 		public CaptureRes CaptureResFull {
-			get { return CaptureRes.CaptureInSourceRes; }
-			set { }
+			get { return (CaptureRes)Section.OutputResModeFull; }
+			set { Section.OutputResModeFull = (int)value; }
 		}
 
 		public CaptureRes CaptureResApp {
-			get { return CaptureRes.CaptureInSourceRes; }
-			set { }
+			get { return (CaptureRes)Section.OutputResModeApp; }
+			set { Section.OutputResModeApp = (int)value; }
 		}
 
 		public CaptureRes CaptureResWeb {
-			get { return CaptureRes.CaptureInSourceRes; }
-			set { }
+			get { return (CaptureRes)Section.OutputResModeWeb; }
+			set { Section.OutputResModeWeb = (int)value; }
 		}
 
 
 
 		public int CaptureBitrateMode {
-			get { return 0; }
-			set { }
+			get { return Section.OutputBitrateMode; }
+			set { Section.OutputBitrateMode = value; }
 		}
 
 		public int CaptureBitrateModeFull {
-			get { return 0; }
-			set { }
+			get { return Section.OutputBitrateModeFull; }
+			set { Section.OutputBitrateModeFull = value; }
 		}
 
 		public int CaptureBitrateModeApp {
-			get { return 0; }
-			set { }
+			get { return Section.OutputBitrateModeApp; }
+			set { Section.OutputBitrateModeApp = value; }
 		}
 
 		public int CaptureBitrateModeWeb {
-			get { return 0; }
-			set { }
+			get { return Section.OutputBitrateModeWeb; }
+			set { Section.OutputBitrateModeWeb = value; }
 		}
 
 
 		public int AutoCropMode {
-			get { return 0; }
-			set { }
+			get { return Section.AutoCropMode; }
+			set { Section.AutoCropMode = value; }
 		}
 
 		public int CropModeApp {
-			get { return 0; }
-			set { }
+			get { return Section.CropModeApp; }
+			set { Section.CropModeApp = value; }
 		}
 
 
 		/// <summary>
-		/// All four frame-rate values are 0, so any division by them or timing derived from them
-		/// yields zero or infinity.
+		/// The four frame rates of the automatic capture.
 		/// </summary>
 		public float AutoFps {
-			get { return 0; }
-			set { }
+			get { return Section.AutoFps; }
+			set { Section.AutoFps = value; }
 		}
 
 		public float AutoFpsFull {
-			get { return 0; }
-			set { }
+			get { return Section.AutoFpsFull; }
+			set { Section.AutoFpsFull = value; }
 		}
 
 		public float AutoFpsApp {
-			get { return 0; }
-			set { }
+			get { return Section.AutoFpsApp; }
+			set { Section.AutoFpsApp = value; }
 		}
 
 		public float AutoFpsWeb {
-			get { return 0; }
-			set { }
+			get { return Section.AutoFpsWeb; }
+			set { Section.AutoFpsWeb = value; }
 		}
 
 
 
 		public string AutoStopTime {
-			get { return null;   }
-			set { }
+			get { return Section.AutoStopTime; }
+			set { Section.AutoStopTime = value; }
 		}
 
 
 		public bool AutoShutdown {
-			get { return false;   }
-			set { }
+			get { return Section.AutoShutdown; }
+			set { Section.AutoShutdown = value; }
 		}
 
 
 
 		public bool UseTwoPassWeb {
-			get { return false;   }
-			set { }
+			get { return Section.UseTwoPassWeb; }
+			set { Section.UseTwoPassWeb = value; }
 		}
 
 		public bool UseTwoPassApp {
-			get { return false;   }
-			set { }
+			get { return Section.UseTwoPassApp; }
+			set { Section.UseTwoPassApp = value; }
 		}
 
 		public bool UseTwoPassFull {
-			get { return false;   }
-			set { }
+			get { return Section.UseTwoPassFull; }
+			set { Section.UseTwoPassFull = value; }
 		}
 
 
 		public bool AskForTitelAndDesc {
-			get { return false;   }
-			set { }
+			get { return Section.AskForTitelAndDesc; }
+			set { Section.AskForTitelAndDesc = value; }
 		}
 
 		public bool AskForTitelAndDescWeb {
-			get { return false;   }
-			set { }
+			get { return Section.AskForTitelAndDescWeb; }
+			set { Section.AskForTitelAndDescWeb = value; }
 		}
 
 		public bool AskForTitelAndDescApp {
-			get { return false;   }
-			set { }
+			get { return Section.AskForTitelAndDescApp; }
+			set { Section.AskForTitelAndDescApp = value; }
 		}
 
 
 		public int ActionAfterStop {
-			get { return 0;   }
-			set { }
+			get { return Section.ActionAfterStop; }
+			set { Section.ActionAfterStop = value; }
 		}
 
 
 
 		public string RecordTitle {
-			get { return null;   }
-			set { }
+			get { return Section.RecordTitle; }
+			set { Section.RecordTitle = value; }
 		}
 
 
 		public string RecordDesc {
-			get { return null;   }
-			set { }
+			get { return Section.RecordDesc; }
+			set { Section.RecordDesc = value; }
 		}
 
 
 
 		/// <summary>
-		/// Fixed at Trace, the most verbose level, so logging cannot be reduced through this
-		/// setting.
+		/// The logger writes the lines at this level and above.
 		/// </summary>
-		public Basics.Utils.Log.Level LogLevel {
-			get { return Basics.Utils.Log.Level.Trace; }
-			set { }
+		public Utils.Log.Level LogLevel {
+			get { return Section.LogLevel; }
+			set { Section.LogLevel = value; }
 		}
 
 
@@ -253,7 +262,7 @@ namespace ScreenCapture2.Preferences {
 
 
 		/// <summary>
-		/// Every address here is null, so a request built from it fails before connecting.
+		/// The addresses of the vendor's server; BaseUrl is the main or the backup server as BWs says.
 		/// </summary>
 		public class ServiceUrls {
 			internal SettingsSection Section;
@@ -262,28 +271,28 @@ namespace ScreenCapture2.Preferences {
 			int _useBackUpWs;
 			bool backupChecked;
 			/// <summary>
-			/// Always 0, whatever is assigned.
+			/// 0 the main server, 1 the backup server.
 			/// </summary>
 			public int BWs {
-				get { return 0; }
-				set { }
+				get { return _useBackUpWs; }
+				set { _useBackUpWs = value; backupChecked = true; }
 			}
 
 
 			public string MainServerBaseUrl {
-				get { return null; }
+				get { return Section.BaseUrl; }
 			}
 			public string BackupServerBaseUrl {
-				get { return null; }
+				get { return ProgramConstants.BackupServerBaseUrl; }
 			}
 			public string BaseUrl {
-				get { return null; }
+				get { return BWs == 0 ? MainServerBaseUrl : BackupServerBaseUrl; }
 			}
 			public string MediaInfoUrl {
-				get { return null; }
+				get { return Section.MediaInfoUrl; }
 			}
 			public string SupportUrl {
-				get { return null; }
+				get { return Section.SupportUrl; }
 			}
 
 
@@ -293,48 +302,48 @@ namespace ScreenCapture2.Preferences {
 			/// loop bounded by it runs no attempts.
 			/// </summary>
 			public int InternetTimeout {
-				get { return 0; }
-				set { }
+				get { return Section.InternetTimeout; }
+				set { Section.InternetTimeout = value; }
 			}
 			public int MaxConnectionLoops {
-				get { return 0; }
+				get { return ProgramConstants.MaxConnectionLoops; }
 			}
 
 
 			/// <summary>
-			/// Always false, so the proxy address, port and credentials below are never applied.
+			/// When true, the proxy address, port and credentials below are applied.
 			/// </summary>
 			public bool ProxyUse {
-				get { return false;   }
-				set                  { }
+				get { return Section.ProxyUse; }
+				set { Section.ProxyUse = value; }
 			}
 			public string ProxyUrl {
-				get { return null;   }
-				set                  { }
+				get { return Section.ProxyUrl; }
+				set { Section.ProxyUrl = value; }
 			}
 			public int ProxyPort {
-				get { return 0;   }
-				set                  { }
+				get { return Section.ProxyPort; }
+				set { Section.ProxyPort = value; }
 			}
 			public string ProxyUser {
-				get { return null;   }
-				set                  { }
+				get { return Section.ProxyUser; }
+				set { Section.ProxyUser = value; }
 			}
 			public string ProxyPw {
-				get { return null;   }
-				set                  { }
+				get { return Section.ProxyPw; }
+				set { Section.ProxyPw = value; }
 			}
 
 
 			public bool UsePing {
-				get { return false;   }
-				set                  { }
+				get { return Section.UsePing; }
+				set { Section.UsePing = value; }
 			}
 
 
 			public bool DontShowMoveLicenceMsg {
-				get { return false;   }
-				set                  { }
+				get { return Section.DontShowMoveLicenceMsg; }
+				set { Section.DontShowMoveLicenceMsg = value; }
 			}
 		}
 	}

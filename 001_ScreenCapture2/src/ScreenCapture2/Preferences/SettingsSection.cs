@@ -17,29 +17,28 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("OutputPath", DefaultValue = "")]
         public string OutputPath
         {
-            // Every getter in this class returns a default and every setter discards its value, so
-            // none of the declared DefaultValues is ever returned.
-            get { return null; }
-            set { }
+            // Every getter in this class returns the stored value, or the declared DefaultValue.
+            get { return (string)this["OutputPath"]; }
+            set { this["OutputPath"] = value; }
         }
         [ConfigurationProperty("ShowMsgWebServerActive", DefaultValue = true)]
         public bool ShowMsgWebServerActive
         {
-            get { return false; }
-            set { }
+            get { return (bool)this["ShowMsgWebServerActive"]; }
+            set { this["ShowMsgWebServerActive"] = value; }
         }
         [ConfigurationProperty("ShowLegal", DefaultValue = true)]
         public bool ShowLegal
         {
-            get { return false; }
-            set { }
+            get { return (bool)this["ShowLegal"]; }
+            set { this["ShowLegal"] = value; }
         }
         /// <summary>
         /// Not a ConfigurationProperty, so it is never stored in the config file.
         /// </summary>
         public static string ProductName
         {
-            get { return null; }
+            get { return Basics.Constants.ProgramConstants.ProductName; }
         }
         /// <summary>
         /// Image folder if e.g. the screen capturer is running, stored as relative path.
@@ -47,37 +46,37 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("ImageFolder", DefaultValue = "")]
         public string ImageFolder
         {
-            get { return null; }
-            set { }
+            get { return (string)this["ImageFolder"]; }
+            set { this["ImageFolder"] = value; }
         }
         [ConfigurationProperty("DataFolder", DefaultValue = "")]
         public string DataFolder
         {
             // DataFolder has no setter, so it can only be changed by editing the config file.
-            get { return null; }
+            get { return (string)this["DataFolder"]; }
         }
         [ConfigurationProperty("DocumentsFolder", DefaultValue = "")]
         public string DocumentsFolder
         {
-            get { return null; }
+            get { return (string)this["DocumentsFolder"]; }
         }
         /// <summary>
         /// Temporary folder, stored as relative path.
         /// </summary>
-        [ConfigurationProperty("TemporaryFolder")]
+        [ConfigurationProperty("TemporaryFolder", DefaultValue = "Temp")]
         public string TemporaryFolder
         {
-            get { return null; }
-            set { }
+            get { return (string)this["TemporaryFolder"]; }
+            set { this["TemporaryFolder"] = value; }
         }
         /// <summary>
         /// Logfiles folder, stored as relative path.
         /// </summary>
-        [ConfigurationProperty("LogfilesFolder")]
+        [ConfigurationProperty("LogfilesFolder", DefaultValue = "Logs")]
         public string LogfilesFolder
         {
-            get { return null; }
-            set { }
+            get { return (string)this["LogfilesFolder"]; }
+            set { this["LogfilesFolder"] = value; }
         }
         /// <summary>
         /// Amount of application starts since the last update has been installed. Used to check update server
@@ -85,8 +84,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("StartsSinceLastUpdate", DefaultValue = 0L)]
         public long StartsSinceLastUpdate
         {
-            get { return 0L; }
-            set { }
+            get { return (long)this["StartsSinceLastUpdate"]; }
+            set { this["StartsSinceLastUpdate"] = value; }
         }
 
         /// <summary>
@@ -95,8 +94,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("VersionString", DefaultValue = "1.00")]
         public string VersionString
         {
-            get { return null; }
-            set { }
+            get { return (string)this["VersionString"]; }
+            set { this["VersionString"] = value; }
         }
 
         /// <summary>
@@ -105,8 +104,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("LogLevel", DefaultValue = Utils.Log.Level.Debug)]
         public Utils.Log.Level LogLevel
         {
-            get { return Utils.Log.Level.Trace; }
-            set { }
+            get { return (Utils.Log.Level)this["LogLevel"]; }
+            set { this["LogLevel"] = value; }
         }
         #endregion
         #region Axis
@@ -116,8 +115,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("AutoFps", DefaultValue = "25.0")]
         public float AutoFps
         {
-            get { return 0; }
-            set { }
+            get { return (float)this["AutoFps"]; }
+            set { this["AutoFps"] = value; }
         }
         /// <summary>
         /// Autocapture: fps if tolerance is SD
@@ -125,8 +124,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("AutoFpsFull", DefaultValue = "25.0")]
         public float AutoFpsFull
         {
-            get { return 0; }
-            set { }
+            get { return (float)this["AutoFpsFull"]; }
+            set { this["AutoFpsFull"] = value; }
         }
         /// <summary>
         /// Autocapture: fps if tolerance is HD
@@ -134,8 +133,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("AutoFpsApp", DefaultValue = "25.0")]
         public float AutoFpsApp
         {
-            get { return 0; }
-            set { }
+            get { return (float)this["AutoFpsApp"]; }
+            set { this["AutoFpsApp"] = value; }
         }
         /// <summary>
         /// Autocapture: fps if tolerance is Upload
@@ -143,8 +142,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("AutoFpsWeb", DefaultValue = "25.0")]
         public float AutoFpsWeb
         {
-            get { return 0; }
-            set { }
+            get { return (float)this["AutoFpsWeb"]; }
+            set { this["AutoFpsWeb"] = value; }
         }
         /// <summary>
         /// Autocapture: crop mode of the window
@@ -152,8 +151,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("AutoCropMode", DefaultValue = "0")]
         public int AutoCropMode
         {
-            get { return 0; }
-            set { }
+            get { return (int)this["AutoCropMode"]; }
+            set { this["AutoCropMode"] = value; }
         }
         /// <summary>
         /// Video file output mode Approval (fullscreen mode)
@@ -161,8 +160,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("CropModeApp", DefaultValue = "1")]
         public int CropModeApp
         {
-            get { return 0; }
-            set { }
+            get { return (int)this["CropModeApp"]; }
+            set { this["CropModeApp"] = value; }
         }
         /// <summary>
         /// Autoshutdown
@@ -170,8 +169,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("AutoShutdown", DefaultValue = "false")]
         public bool AutoShutdown
         {
-            get { return false; }
-            set { }
+            get { return (bool)this["AutoShutdown"]; }
+            set { this["AutoShutdown"] = value; }
         }
         /// <summary>
         /// Stop time for auto stop
@@ -179,8 +178,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("AutoStopTime", DefaultValue = "00:00:00")]
         public string AutoStopTime
         {
-            get { return null; }
-            set { }
+            get { return (string)this["AutoStopTime"]; }
+            set { this["AutoStopTime"] = value; }
         }
 
         /// <summary>
@@ -189,8 +188,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("OutputResMode", DefaultValue = "1")]
         public int OutputResMode
         {
-            get { return 0; }
-            set { }
+            get { return (int)this["OutputResMode"]; }
+            set { this["OutputResMode"] = value; }
         }
         /// <summary>
         /// 0 SD , 1 HD 720p, 2 HD 1080i (source resolution)
@@ -198,8 +197,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("OutputResModeFull", DefaultValue = "2")]
         public int OutputResModeFull
         {
-            get { return 0; }
-            set { }
+            get { return (int)this["OutputResModeFull"]; }
+            set { this["OutputResModeFull"] = value; }
         }
         /// <summary>
         /// 0 SD , 1 HD 720p, 2 HD 1080i (source resolution)
@@ -207,8 +206,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("OutputResModeApp", DefaultValue = "2")]
         public int OutputResModeApp
         {
-            get { return 0; }
-            set { }
+            get { return (int)this["OutputResModeApp"]; }
+            set { this["OutputResModeApp"] = value; }
         }
         /// <summary>
         /// 0 SD , 1 HD 720p, 2 HD 1080i (source resolution)
@@ -216,8 +215,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("OutputResModeWeb", DefaultValue = "0")]
         public int OutputResModeWeb
         {
-            get { return 0; }
-            set { }
+            get { return (int)this["OutputResModeWeb"]; }
+            set { this["OutputResModeWeb"] = value; }
         }
         /// <summary>
         /// Bitrate mode (0 automatic)
@@ -225,8 +224,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("OutputBitrateMode", DefaultValue = "0")]
         public int OutputBitrateMode
         {
-            get { return 0; }
-            set { }
+            get { return (int)this["OutputBitrateMode"]; }
+            set { this["OutputBitrateMode"] = value; }
         }
         /// <summary>
         /// Bitrate mode (0 automatic)
@@ -234,8 +233,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("OutputBitrateModeFull", DefaultValue = "0")]
         public int OutputBitrateModeFull
         {
-            get { return 0; }
-            set { }
+            get { return (int)this["OutputBitrateModeFull"]; }
+            set { this["OutputBitrateModeFull"] = value; }
         }
         /// <summary>
         /// Bitrate mode (0 automatic)
@@ -243,8 +242,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("OutputBitrateModeApp", DefaultValue = "0")]
         public int OutputBitrateModeApp
         {
-            get { return 0; }
-            set { }
+            get { return (int)this["OutputBitrateModeApp"]; }
+            set { this["OutputBitrateModeApp"] = value; }
         }
         /// <summary>
         /// Bitrate mode (0 automatic)
@@ -252,8 +251,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("OutputBitrateModeWeb", DefaultValue = "0")]
         public int OutputBitrateModeWeb
         {
-            get { return 0; }
-            set { }
+            get { return (int)this["OutputBitrateModeWeb"]; }
+            set { this["OutputBitrateModeWeb"] = value; }
         }
         /// <summary>
         /// Action after capture: 0 nothing, 1 open mediafile
@@ -261,8 +260,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("ActionAfterStop", DefaultValue = "1")]
         public int ActionAfterStop
         {
-            get { return 0; }
-            set { }
+            get { return (int)this["ActionAfterStop"]; }
+            set { this["ActionAfterStop"] = value; }
         }
         /// <summary>
         /// The "Web", "App" and "Full" suffixes follow the same naming as the AutoFps and
@@ -271,20 +270,20 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("UseTwoPassWeb", DefaultValue = "true")]
         public bool UseTwoPassWeb
         {
-            get { return false; }
-            set { }
+            get { return (bool)this["UseTwoPassWeb"]; }
+            set { this["UseTwoPassWeb"] = value; }
         }
         [ConfigurationProperty("UseTwoPassApp", DefaultValue = "true")]
         public bool UseTwoPassApp
         {
-            get { return false; }
-            set { }
+            get { return (bool)this["UseTwoPassApp"]; }
+            set { this["UseTwoPassApp"] = value; }
         }
         [ConfigurationProperty("UseTwoPassFull", DefaultValue = "true")]
         public bool UseTwoPassFull
         {
-            get { return false; }
-            set { }
+            get { return (bool)this["UseTwoPassFull"]; }
+            set { this["UseTwoPassFull"] = value; }
         }
         /// <summary>
         /// Ask for title and description
@@ -292,8 +291,23 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("AskForTitelAndDesc", DefaultValue = "false")]
         public bool AskForTitelAndDesc
         {
-            get { return false; }
-            set { }
+            get { return (bool)this["AskForTitelAndDesc"]; }
+            set { this["AskForTitelAndDesc"] = value; }
+        }
+        /// <summary>
+        /// The last title and description entered for a recording
+        /// </summary>
+        [ConfigurationProperty("RecordTitle", DefaultValue = "")]
+        public string RecordTitle
+        {
+            get { return (string)this["RecordTitle"]; }
+            set { this["RecordTitle"] = value; }
+        }
+        [ConfigurationProperty("RecordDesc", DefaultValue = "")]
+        public string RecordDesc
+        {
+            get { return (string)this["RecordDesc"]; }
+            set { this["RecordDesc"] = value; }
         }
         /// <summary>
         /// Ask for title and description for approval recordings
@@ -301,8 +315,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("AskForTitelAndDescApp", DefaultValue = "true")]
         public bool AskForTitelAndDescApp
         {
-            get { return false; }
-            set { }
+            get { return (bool)this["AskForTitelAndDescApp"]; }
+            set { this["AskForTitelAndDescApp"] = value; }
         }
         /// <summary>
         /// Ask for title and description
@@ -310,8 +324,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("AskForTitelAndDescWeb", DefaultValue = "false")]
         public bool AskForTitelAndDescWeb
         {
-            get { return false; }
-            set { }
+            get { return (bool)this["AskForTitelAndDescWeb"]; }
+            set { this["AskForTitelAndDescWeb"] = value; }
         }
         #endregion
         #region Client
@@ -322,17 +336,17 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("BaseUrl", DefaultValue = "http://www.vendor.example/prog/")]
         public string BaseUrl
         {
-            get { return null; }
+            get { return (string)this["BaseUrl"]; }
         }
         [ConfigurationProperty("MediaInfoUrl", DefaultValue = "mediaInfo/v05/MediaInfo.php")]
         public string MediaInfoUrl
         {
-            get { return null; }
+            get { return (string)this["MediaInfoUrl"]; }
         }
         [ConfigurationProperty("SupportUrl", DefaultValue = "support/v05/Support.php")]
         public string SupportUrl
         {
-            get { return null; }
+            get { return (string)this["SupportUrl"]; }
         }
         /// <summary>
         /// Timeout for web requests in ms
@@ -340,8 +354,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("InternetTimeout", DefaultValue = 30000)]
         public int InternetTimeout
         {
-            get { return 0; }
-            set { }
+            get { return (int)this["InternetTimeout"]; }
+            set { this["InternetTimeout"] = value; }
         }
         /// <summary>
         /// Define if proxy use or not
@@ -349,8 +363,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("ProxyUse", DefaultValue = false)]
         public bool ProxyUse
         {
-            get { return false; }
-            set { }
+            get { return (bool)this["ProxyUse"]; }
+            set { this["ProxyUse"] = value; }
         }
         /// <summary>
         /// Url to proxy
@@ -358,8 +372,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("ProxyUrl", DefaultValue = "")]
         public string ProxyUrl
         {
-            get { return null; }
-            set { }
+            get { return (string)this["ProxyUrl"]; }
+            set { this["ProxyUrl"] = value; }
         }
         /// <summary>
         /// Port of proxy
@@ -367,8 +381,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("ProxyPort", DefaultValue = 80)]
         public int ProxyPort
         {
-            get { return 0; }
-            set { }
+            get { return (int)this["ProxyPort"]; }
+            set { this["ProxyPort"] = value; }
         }
         /// <summary>
         /// Username for proxy if needed
@@ -376,8 +390,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("ProxyUser", DefaultValue = "")]
         public string ProxyUser
         {
-            get { return null; }
-            set { }
+            get { return (string)this["ProxyUser"]; }
+            set { this["ProxyUser"] = value; }
         }
         /// <summary>
         /// Password for proxy if needed
@@ -385,8 +399,8 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("ProxyPw", DefaultValue = "")]
         public string ProxyPw
         {
-            get { return null; }
-            set { }
+            get { return (string)this["ProxyPw"]; }
+            set { this["ProxyPw"] = value; }
         }
         /// <summary>
         /// Use ping on Web API status check
@@ -394,8 +408,14 @@ namespace ScreenCapture2.Preferences
         [ConfigurationProperty("UsePing", DefaultValue = "True")]
         public bool UsePing
         {
-            get { return false; }
-            set { }
+            get { return (bool)this["UsePing"]; }
+            set { this["UsePing"] = value; }
+        }
+        [ConfigurationProperty("DontShowMoveLicenceMsg", DefaultValue = false)]
+        public bool DontShowMoveLicenceMsg
+        {
+            get { return (bool)this["DontShowMoveLicenceMsg"]; }
+            set { this["DontShowMoveLicenceMsg"] = value; }
         }
         #endregion
     }
