@@ -239,6 +239,7 @@ namespace ScreenCapture2
                 // worker is created only inside this branch. If the flag ever comes from a
                 // setting, any code touching worker has to cope with null.
                 this.worker = new BackgroundWorker();
+                this.worker.WorkerReportsProgress = true;
 
                 this.worker.DoWork += new DoWorkEventHandler(this.worker_DoWork);
                 // BackgroundWorker catches an exception thrown in DoWork and hands it only to
@@ -567,7 +568,7 @@ namespace ScreenCapture2
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ButSelectWindow_MouseEnter(object sender, EventArgs e)
         {
-            this.toolTipMainWindow.Show("Select the window to record (right button: cancel)", this.butSelectWindow, 0, this.butSelectWindow.Height);
+            this.toolTipMainWindow.Show("Select the window to record (right button: cancel)", this.butSelectWindow, 0, this.butSelectWindow.Height, 3000);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -689,7 +690,7 @@ namespace ScreenCapture2
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void lbl_durationEnd_MouseHover(object sender, EventArgs e)
         {
-            this.toolTipMainWindow.Show("The recording stops after this time (hh:mm:ss); 00:00:00 records without end", this.lbl_durationEnd, 0, this.lbl_durationEnd.Height);
+            this.toolTipMainWindow.Show("The recording stops after this time (hh:mm:ss); 00:00:00 records without end", this.lbl_durationEnd, 0, this.lbl_durationEnd.Height, 3000);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -758,7 +759,7 @@ namespace ScreenCapture2
             Utils.Log.Write(Utils.Log.Level.Info, "Exported " + this.currentOutputFilename);
             File.Delete(tempVideo);
             if (SettingsPreferences.Current.ActionAfterStop == 1)
-                System.Diagnostics.Process.Start(this.currentOutputFilename);
+                System.Diagnostics.Process.Start("explorer.exe", "\"" + this.currentOutputFilename + "\"");
             if (this.enableShutdownAfterStop)
                 Utils.Util.WindowsShutdown(false);
         }
@@ -841,7 +842,7 @@ namespace ScreenCapture2
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void manualToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start(Utils.Util.GetDirectlink(PageManual));
+            System.Diagnostics.Process.Start("explorer.exe", "\"" + Utils.Util.GetDirectlink(PageManual) + "\"");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -853,13 +854,13 @@ namespace ScreenCapture2
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void supWebToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start(Utils.Util.GetDirectlink(PageSupportWeb));
+            System.Diagnostics.Process.Start("explorer.exe", "\"" + Utils.Util.GetDirectlink(PageSupportWeb) + "\"");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void supForumToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start(Utils.Util.GetDirectlink(PageSupportForum));
+            System.Diagnostics.Process.Start("explorer.exe", "\"" + Utils.Util.GetDirectlink(PageSupportForum) + "\"");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1203,14 +1204,14 @@ namespace ScreenCapture2
             this.butStartRecord.Click += new EventHandler(this.StartRecord_Click);
             this.panel4.SetBounds(0, 100, 162, 28);
             this.panel4.Controls.AddRange(new Control[] { this.lbl_durationEnd, this.tb_durationEnd, this.butToggleShutdown });
-            this.lbl_durationEnd.SetBounds(0, 4, 30, 18);
+            this.lbl_durationEnd.SetBounds(0, 4, 28, 18);
             this.lbl_durationEnd.Text = "End";
             this.lbl_durationEnd.MouseHover += new EventHandler(this.lbl_durationEnd_MouseHover);
-            this.tb_durationEnd.SetBounds(32, 0, 64, 22);
+            this.tb_durationEnd.SetBounds(28, 0, 62, 22);
             this.tb_durationEnd.KeyDown += new KeyEventHandler(this.tb_durationEnd_KeyDown);
             this.tb_durationEnd.TextChanged += new EventHandler(this.tb_durationEnd_TextChanged);
             this.tb_durationEnd.MouseLeave += new EventHandler(this.tb_durationEnd_MouseLeave);
-            this.butToggleShutdown.SetBounds(100, 0, 62, 22);
+            this.butToggleShutdown.SetBounds(92, 0, 70, 22);
             this.butToggleShutdown.Text = "Shutdown";
             this.butToggleShutdown.Click += new EventHandler(this.butToggleShutdown_Click);
             this.toolTipMainWindow.SetToolTip(this.butToggleShutdown, "Shut the PC down after the recording");

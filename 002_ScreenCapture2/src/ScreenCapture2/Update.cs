@@ -32,7 +32,7 @@ namespace ScreenCapture2
             lblState.SetBounds(12, 12, 336, 36);
             linkDownload.SetBounds(12, 54, 336, 24);
             linkDownload.Visible = false;
-            linkDownload.LinkClicked += (s, e) => Process.Start((string)linkDownload.Tag);
+            linkDownload.LinkClicked += (s, e) => Process.Start("explorer.exe", "\"" + linkDownload.Tag + "\"");
             Controls.Add(lblState);
             Controls.Add(linkDownload);
         }
