@@ -90,11 +90,20 @@ namespace Utils
         }
 
         /// <summary>
-        /// Returns null on every call, so callers cannot rely on a stable id.
+        /// An id of this PC, the same on every call.
         /// </summary>
         public static string GetPcID()
         {
-            return null;
+            // Built once from the processor id and the system volume's serial (Windows Management).
+            if (_pcId == null)
+            {
+                string processor = "";
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT ProcessorId FROM Win32_Processor"))
+                    foreach (ManagementBaseObject cpu in searcher.Get())
+                        processor += cpu["ProcessorId"];
+                _pcId = Crypto.HashSHA256(processor + GetVolumeSerial(Path.GetPathRoot(Environment.SystemDirectory).Substring(0, 1)));
+            }
+            return _pcId;
         }
 
         /// <remarks>
@@ -104,7 +113,11 @@ namespace Utils
         /// <returns>Volume serial number</returns>
         public static uint GetVolumeSerial(string strDriveLetter)
         {
-            return 0;
+            using (ManagementObject disk = new ManagementObject("win32_logicaldisk.deviceid=\"" + strDriveLetter + ":\""))
+            {
+                disk.Get();
+                return Convert.ToUInt32(disk["VolumeSerialNumber"].ToString(), 16);
+            }
         }
 
         /// <summary>
@@ -127,6 +140,13 @@ namespace Utils
     /// </summary>
     public class Crypto
     {
+        /// <summary>
+        /// The password of the string overloads, and the salt from which a password's key and IV
+        /// are derived.
+        /// </summary>
+        private const string InternalPassword = "ScreenCapture2.Crypto";
+        private static readonly byte[] Salt = Encoding.ASCII.GetBytes("ScreenCapture2 salt");
+
         #region AES encryption
         /// <summary>
         /// This function can encrypt any array of bytes using AES algorithm.
@@ -137,7 +157,13 @@ namespace Utils
         /// <returns>The encrypted data.</returns>
         public static byte[] Encrypt(byte[] clearData, byte[] Key, byte[] IV)
         {
-            return null;
+            using (Aes aes = Aes.Create())
+            using (MemoryStream ms = new MemoryStream())
+            {
+                using (CryptoStream cs = new CryptoStream(ms, aes.CreateEncryptor(Key, IV), CryptoStreamMode.Write))
+                    cs.Write(clearData, 0, clearData.Length);
+                return ms.ToArray();
+            }
         }
         /// <summary>
         /// The string overloads of Encrypt and Decrypt take no key or password, so the key must
@@ -145,7 +171,7 @@ namespace Utils
         /// </summary>
         public static string Encrypt(string clearText)
         {
-            return null;
+            return Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(clearText), InternalPassword));
         }
 
         /// <summary>
@@ -156,7 +182,8 @@ namespace Utils
         /// <returns>A array of bytes with encrypted value</returns>
         public static byte[] Encrypt(byte[] clearData, string Password)
         {
-            return null;
+            using (Rfc2898DeriveBytes pdb = new Rfc2898DeriveBytes(Password, Salt))
+                return Encrypt(clearData, pdb.GetBytes(32), pdb.GetBytes(16));
         }
         /// <summary>
         /// Encrypt a file using AES symmetric algorithm
@@ -166,6 +193,7 @@ namespace Utils
         /// <param name="Password">password</param>
         public static void Encrypt(string fileIn, string fileOut, string Password)
         {
+            File.WriteAllBytes(fileOut, Encrypt(File.ReadAllBytes(fileIn), Password));
         }
         /// <summary>
         /// Decrypt a array of bytes using AES algorithm
@@ -176,11 +204,17 @@ namespace Utils
         /// <returns>The decrypted value</returns>
         public static byte[] Decrypt(byte[] cipherData, byte[] Key, byte[] IV)
         {
-            return null;
+            using (Aes aes = Aes.Create())
+            using (MemoryStream ms = new MemoryStream())
+            {
+                using (CryptoStream cs = new CryptoStream(ms, aes.CreateDecryptor(Key, IV), CryptoStreamMode.Write))
+                    cs.Write(cipherData, 0, cipherData.Length);
+                return ms.ToArray();
+            }
         }
         public static string Decrypt(string cipherText)
         {
-            return null;
+            return Encoding.UTF8.GetString(Decrypt(Convert.FromBase64String(cipherText), InternalPassword));
         }
         /// <summary>
         /// Decrypt a byte array using AES symmetric algorithm
@@ -190,7 +224,8 @@ namespace Utils
         /// <returns>A array of bytes with decrypted value</returns>
         public static byte[] Decrypt(byte[] cipherData, string Password)
         {
-            return null;
+            using (Rfc2898DeriveBytes pdb = new Rfc2898DeriveBytes(Password, Salt))
+                return Decrypt(cipherData, pdb.GetBytes(32), pdb.GetBytes(16));
         }
 
         /// <summary>
@@ -201,6 +236,7 @@ namespace Utils
         /// <param name="Password">Password</param>
         public static void Decrypt(string fileIn, string fileOut, string Password)
         {
+            File.WriteAllBytes(fileOut, Decrypt(File.ReadAllBytes(fileIn), Password));
         }
         #endregion
         #region hashing
@@ -211,7 +247,7 @@ namespace Utils
         /// <returns></returns>
         public static string HashSHA256(string Password)
         {
-            return null;
+            return HashSHA256(Password, Encoding.UTF8);
         }
         /// <summary>
         /// Hashes of one string taken with different encodings differ, so both sides must use the
@@ -219,14 +255,15 @@ namespace Utils
         /// </summary>
         public static string HashSHA256(string Password, Encoding encoding)
         {
-            return null;
+            return HashSHA256(encoding.GetBytes(Password));
         }
         /// <summary>
-        /// Every HashSHA256 overload returns null.
+        /// The hash as hexadecimal characters.
         /// </summary>
         public static string HashSHA256(byte[] Password)
         {
-            return null;
+            using (SHA256 sha = SHA256.Create())
+                return Util.BytesToHex(sha.ComputeHash(Password));
         }
         #endregion
     }

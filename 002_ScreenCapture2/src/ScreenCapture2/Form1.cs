@@ -872,11 +872,60 @@ namespace ScreenCapture2
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void produktFreischaltenToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            // Name and key: a key in the wrong form names its wrong groups, a well-formed one is checked.
+            using (Form dialog = new Form { Text = "Activate product", ClientSize = new Size(380, 110), FormBorderStyle = FormBorderStyle.FixedDialog, StartPosition = FormStartPosition.CenterScreen })
+            {
+                TextBox name = new TextBox { Bounds = new Rectangle(60, 12, 308, 22), Text = ScreenCapture2.Licence.Licence.Name };
+                TextBox key = new TextBox { Bounds = new Rectangle(60, 42, 308, 22), Text = ScreenCapture2.Licence.Licence.Key };
+                Button ok = new Button { Bounds = new Rectangle(212, 74, 75, 26), Text = "OK" };
+                Button cancel = new Button { Bounds = new Rectangle(293, 74, 75, 26), Text = "Cancel", DialogResult = DialogResult.Cancel };
+                ok.Click += (s, args) =>
+                {
+                    List<int> wrongGroups;
+                    ScreenCapture2.Licence.Licence.FormatCheckResult result = ScreenCapture2.Licence.Licence.CheckLicenceKeyFormat(key.Text.Trim(), out wrongGroups);
+                    if (result != ScreenCapture2.Licence.Licence.FormatCheckResult.Valid)
+                    {
+                        string groups = wrongGroups == null || wrongGroups.Count == 0 ? "" : " (group " + string.Join(", ", wrongGroups) + ")";
+                        MessageBox.Show("The key is not in the right form: " + result + groups, "Activate product", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        return;
+                    }
+                    ScreenCapture2.Licence.Licence.Name = name.Text.Trim();
+                    ScreenCapture2.Licence.Licence.Key = key.Text.Trim();
+                    ScreenCapture2.Licence.Licence.ReCheck();
+                    this.SetDemoLogoOnOff();
+                    MessageBox.Show("Licence: " + ScreenCapture2.Licence.Licence.State, "Activate product", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    dialog.DialogResult = DialogResult.OK;
+                };
+                dialog.Controls.AddRange(new Control[] { new Label { Bounds = new Rectangle(8, 15, 50, 20), Text = "Name" }, name,
+                    new Label { Bounds = new Rectangle(8, 45, 50, 20), Text = "Key" }, key, ok, cancel });
+                dialog.CancelButton = cancel;
+                dialog.ShowDialog(this);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void supLogsToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            // The log files, packed in TempSupportRequestFolder, go to the support's address.
+            SettingsPreferences settings = SettingsPreferences.Current;
+            try
+            {
+                Directory.CreateDirectory(settings.TempSupportRequestFolder);
+                string zip = Path.Combine(settings.TempSupportRequestFolder, "Logs_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".zip");
+                System.IO.Compression.ZipFile.CreateFromDirectory(settings.LogfilesFolder, zip);
+                using (DVR.Basics.TimeoutWebClient client = new DVR.Basics.TimeoutWebClient())
+                {
+                    client.TimeOut = settings.Services.InternetTimeout;
+                    client.Proxy = Utils.Util.GetProxy();
+                    client.UploadFile(settings.Services.BaseUrl + settings.Services.SupportUrl, zip);
+                }
+                MessageBox.Show("The log files were sent to the support.", "Send log files", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
+            catch (Exception ex)
+            {
+                Utils.Log.Write(Utils.Log.Level.Error, "Sending the log files failed: " + ex.Message);
+                MessageBox.Show("The log files could not be sent: " + ex.Message, "Send log files", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

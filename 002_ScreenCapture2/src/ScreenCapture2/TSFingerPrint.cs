@@ -139,8 +139,8 @@ namespace ScreenCapture2
                 byte[] tp = new byte[TSPacketLength];
 
                 Array.Copy(syncByte, tp, syncByte.Length);
-                Array.Copy(tsErrorPUSIPriorityPidL, tp, tsErrorPUSIPriorityPidL.Length);
-                Array.Copy(tsScramblingAndCCJustPayload, tp, tsScramblingAndCCJustPayload.Length);
+                Array.Copy(tsErrorPUSIPriorityPidL, 0, tp, syncByte.Length, tsErrorPUSIPriorityPidL.Length);
+                Array.Copy(tsScramblingAndCCJustPayload, 0, tp, syncByte.Length + tsErrorPUSIPriorityPidL.Length, tsScramblingAndCCJustPayload.Length);
 
                 // The marker bytes sit at fixed payload offsets 14-15 and 33-37. They overwrite
                 // whatever title or description bytes lie there, so a reader finds them at header

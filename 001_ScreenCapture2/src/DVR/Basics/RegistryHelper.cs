@@ -1,6 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Security.AccessControl;
+using System.Windows.Forms;
+using Microsoft.Win32;
 namespace DVR.Basics
 {
 	public class RegistryHelper
@@ -41,25 +43,30 @@ namespace DVR.Basics
 
 		public RegistryHelper(Microsoft.Win32.RegistryKey key, string subkey)
 		{
+			_baseRegistryKey = key;
+			_subKey = subkey;
 		}
 		/// <summary>
 		/// Takes explicit access rights; the two-argument overload leaves them unset.
 		/// </summary>
 		public RegistryHelper(Microsoft.Win32.RegistryKey key, string subkey, RegistryRights accessRights)
+			: this(key, subkey)
 		{
+			_accessRights = accessRights;
 		}
 
 		/// <summary>
-		/// Every member in this class returns a default: false, null or 0.
+		/// When true, a failure is shown to the user in a message box.
 		/// </summary>
 		public bool ShowError
 		{
 			get
 			{
-                return false;
+                return _showError;
 			}
 			set
 			{
+				_showError = value;
 			}
 		}
 
@@ -67,22 +74,31 @@ namespace DVR.Basics
 		{
             get
             {
-                return null;
+                return _subKey;
             }
             set
             {
+                _subKey = value;
             }
 		}
 		public Microsoft.Win32.RegistryKey BaseRegistryKey
 		{
             get
             {
-                return null;
+                return _baseRegistryKey;
             }
             set
             {
+                _baseRegistryKey = value;
             }
 		}
+        /// <summary>
+        /// The subkey, opened with the access rights given (for reading when none were).
+        /// </summary>
+        private RegistryKey OpenSubKey()
+        {
+            return _accessRights == 0 ? _baseRegistryKey.OpenSubKey(_subKey) : _baseRegistryKey.OpenSubKey(_subKey, _accessRights);
+        }
         /// <summary>
         /// reads a registry key.
         /// </summary>
@@ -90,14 +106,27 @@ namespace DVR.Basics
         /// <returns></returns>
         public string Read(string KeyName)
         {
+            try
+            {
+                using (RegistryKey key = OpenSubKey())
+                {
+                    object value = key == null ? null : key.GetValue(KeyName);
+                    return value == null ? null : value.ToString();
+                }
+            }
+            catch (Exception e)
+            {
+                ShowErrorMessage(e, "Reading registry " + KeyName);
+            }
             return null;
         }
         /// <summary>
-        /// Every call returns 0, whatever defaultValue is.
+        /// Returns defaultValue when the value is missing or no number.
         /// </summary>
         public int ReadInt(string KeyName, int defaultValue)
         {
-            return 0;
+            int value;
+            return int.TryParse(Read(KeyName), out value) ? value : defaultValue;
         }
         /// <summary>
         /// Write or create a new registry key.
@@ -107,16 +136,38 @@ namespace DVR.Basics
         /// <returns></returns>
         public bool Write(string KeyName, object value)
         {
+            try
+            {
+                using (RegistryKey key = _baseRegistryKey.CreateSubKey(_subKey))
+                    key.SetValue(KeyName, value);
+                return true;
+            }
+            catch (Exception e)
+            {
+                ShowErrorMessage(e, "Writing registry " + KeyName);
+            }
             return false;
         }
         private void ShowErrorMessage(Exception e, string Title)
         {
+            if (_showError)
+                MessageBox.Show(e.Message, Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
         /// <summary>
-        /// SetExistingInt and Write both return false on every call.
+        /// Sets a value that exists already to a 4-byte integer, through the advapi32 functions;
+        /// false when the value does not exist or the call fails.
         /// </summary>
         public bool SetExistingInt(string KeyName, object value)
         {
+            IntPtr handle;
+            int data = Convert.ToInt32(value);
+            uint hive = _baseRegistryKey.Name == "HKEY_LOCAL_MACHINE" ? 0x80000002u : _baseRegistryKey.Name == "HKEY_CLASSES_ROOT" ? 0x80000000u : 0x80000001u;
+            if (Read(KeyName) != null && RegCreateKey(hive, _subKey, out handle) == 0)
+            {
+                int result = RegSetValueEx(handle, KeyName, IntPtr.Zero, RegistryValueKind.DWord, ref data, 4);
+                RegCloseKey(handle);
+                return result == 0;
+            }
             return false;
         }
 
@@ -126,6 +177,16 @@ namespace DVR.Basics
         /// <param name="KeyName">Name of the key</param>
         public bool DeleteKey(string KeyName)
         {
+            try
+            {
+                using (RegistryKey key = _baseRegistryKey.OpenSubKey(_subKey, true))
+                    key.DeleteValue(KeyName);
+                return true;
+            }
+            catch (Exception e)
+            {
+                ShowErrorMessage(e, "Deleting registry " + KeyName);
+            }
             return false;
         }
         /// <summary>
@@ -133,6 +194,15 @@ namespace DVR.Basics
         /// </summary>
         public bool DeleteSubKeyTree()
         {
+            try
+            {
+                _baseRegistryKey.DeleteSubKeyTree(_subKey);
+                return true;
+            }
+            catch (Exception e)
+            {
+                ShowErrorMessage(e, "Deleting registry " + _subKey);
+            }
             return false;
         }
 		/// <summary>
@@ -141,6 +211,16 @@ namespace DVR.Basics
 		/// <returns>the count of subkeys at the current key</returns>
 		public int SubKeyCount()
 		{
+            try
+            {
+                using (RegistryKey key = OpenSubKey())
+                    if (key != null)
+                        return key.SubKeyCount;
+            }
+            catch (Exception e)
+            {
+                ShowErrorMessage(e, "Retriving subkeys of " + _subKey);
+            }
             return 0;
 		}
 		/// <summary>
@@ -149,6 +229,16 @@ namespace DVR.Basics
 		/// <returns>the count of values in a key</returns>
 		public int ValueCount()
 		{
+            try
+            {
+                using (RegistryKey key = OpenSubKey())
+                    if (key != null)
+                        return key.ValueCount;
+            }
+            catch (Exception e)
+            {
+                ShowErrorMessage(e, "Retriving keys of " + _subKey);
+            }
             return 0;
 		}
 	}

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using ScreenCapture2.Licence;
 // ------------------------------------------------------------------------------------
 // checking the licence
@@ -37,78 +39,116 @@ namespace ScreenCapture2.Licence
         static DateTime _installDate;
         static DateTime _expireDate;
         static int _extendedValidity;
+        static string _password;
+        /// <summary>
+        /// The stored name and key lie under the product's key in HKEY_CURRENT_USER.
+        /// </summary>
+        static readonly DVR.Basics.RegistryHelper registry = new DVR.Basics.RegistryHelper(Microsoft.Win32.Registry.CurrentUser, @"Software\" + Preferences.SettingsSection.ProductName);
 
         /// <summary>
-        /// Always returns false, whatever noMsgBox is, so any feature gated on this treats every
-        /// install as unlicensed.
+        /// True only for a valid, unexpired licence; unless noMsgBox, the user is told why not.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-public static bool IsValid(bool noMsgBox) { return false; }
+public static bool IsValid(bool noMsgBox)
+        {
+            bool licensed = _state == LicenceState.Full || _state == LicenceState.Limited || _state == LicenceState.Beta;
+            if (licensed && _expireDate >= DateTime.Today)
+                return true;
+            if (!noMsgBox)
+                System.Windows.Forms.MessageBox.Show(licensed ? "The licence expired on " + _expireDate.ToShortDateString() + "." : "The program is not licensed (" + _state + "): it runs as a demo.",
+                    Preferences.SettingsSection.ProductName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
+            return false;
+        }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static Licence() { }
 
         /// <summary>
-        /// These setters discard their value and the getters return null, 0 or a default DateTime,
-        /// so nothing written through Serialnumber, Key, Name, CustomerId, Password or ExpireDate
-        /// can be read back.
+        /// Key and Name are stored for the next start; the others are kept while the program runs.
         /// </summary>
         public static string Serialnumber
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get { return null; }
+            get { return _serialnumber; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            set { }
+            set { _serialnumber = value; }
         }
         public static string Key
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get { return null; }
+            get { return _key; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            set { }
+            set { _key = value; registry.Write("Key", value); }
         }
         public static string Name
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get { return null; }
+            get { return _name; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            set { }
+            set { _name = value; registry.Write("Name", value); }
         }
         public static uint CustomerId
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get { return 0; }
+            get { return _customerId; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            set { }
+            set { _customerId = value; }
         }
         public static string Password
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get { return null; }
+            get { return _password; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            set { }
+            set { _password = value; }
         }
         public static System.DateTime ExpireDate
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get { return new DateTime(); }
+            get { return _expireDate; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            set { }
+            set { _expireDate = value; }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static void ReCheck() { }
+        public static void ReCheck()
+        {
+            // No key: None; a key of the wrong form or one that VerifyRegCode refuses: Invalid.
+            List<int> wrongGroups;
+            if (string.IsNullOrEmpty(_key))
+                _state = LicenceState.None;
+            else if (CheckLicenceKeyFormat(_key, out wrongGroups) != FormatCheckResult.Valid)
+                _state = LicenceState.Invalid;
+            else
+            {
+                _state = LicenceState.Invalid;
+                foreach (LicenceState type in new[] { LicenceState.Full, LicenceState.Beta, LicenceState.Limited, LicenceState.Demo })
+                {
+                    DateTime expire;
+                    if (LicenceHelper.VerifyRegCode(_name, _key, (uint)type, out expire))
+                    {
+                        _expireDate = expire;
+                        _state = expire >= DateTime.Today ? type : LicenceState.Demo;
+                        break;
+                    }
+                }
+            }
+        }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static void Setup(bool noMsgBox) { }
+        public static void Setup(bool noMsgBox)
+        {
+            _name = registry.Read("Name");
+            _key = registry.Read("Key");
+            ReCheck();
+            IsValid(noMsgBox);
+        }
 
         /// <summary>
-        /// Always Unknown, even after Setup or ReCheck, so None, Invalid, Demo, Limited, Beta and
-        /// Full are never reported.
+        /// Unknown until Setup or ReCheck has run.
         /// </summary>
         public static LicenceState State
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get { return Licence.LicenceState.Unknown; }
+            get { return _state; }
         }
         /// <summary>
         /// Most values are single bits, but InvalidGroup is 10, which is 8 plus 2. A result made by
@@ -124,20 +164,39 @@ public static bool IsValid(bool noMsgBox) { return false; }
             InvalidGroup = 10,
         }
         /// <summary>
-        /// Always returns Valid and sets wrongGroups to null, so a caller must check for null
-        /// before iterating the list.
+        /// The key is the product letter and five groups of five key characters, split by "-"; a
+        /// valid key sets wrongGroups to null, so a caller must check for null before iterating the list.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static FormatCheckResult CheckLicenceKeyFormat(string key, out System.Collections.Generic.List<int> wrongGroups)
         {
+            wrongGroups = new System.Collections.Generic.List<int>();
+            if (key == null || key.Length != 31)
+                return FormatCheckResult.InvalidLength;
+            if (key[0] != ShortProductCode || key[1] != '-')
+                return FormatCheckResult.InvalidProduct;
+            string[] groups = key.Substring(2).Split('-');
+            FormatCheckResult result = FormatCheckResult.Valid;
+            for (int i = 0; i < groups.Length; i++)
+            {
+                if (groups.Length != 5 || groups[i].Length != 5)
+                    result = FormatCheckResult.InvalidGroup;
+                else if (groups[i].ToUpperInvariant().Any(c => c > 127 || !LicenceHelper.IsABCChar((byte)c)))
+                    result = result == FormatCheckResult.Valid ? FormatCheckResult.InvalidChar : result;
+                else
+                    continue;
+                wrongGroups.Add(i + 1);
+            }
+            if (result != FormatCheckResult.Valid)
+                return result;
             wrongGroups = null;
             return FormatCheckResult.Valid;
         }
         /// <summary>
-        /// Always returns the null character rather than a printable product letter.
+        /// The first letter of the product's name, which every key starts with.
         /// </summary>
         public static char ShortProductCode { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get { return '\0'; } }
+            get { return Preferences.SettingsSection.ProductName[0]; } }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static ulong GetHardwareID() { return 0; }

@@ -6,16 +6,16 @@ using System.Runtime.CompilerServices;
 namespace ScreenCapture2.Licence
 {
     /// <summary>
-    /// Static helper for hardware identity, key characters, the stream cipher and checksums. Every
-    /// member returns zero, null or false, so callers get no hardware id, no decoded key and no
-    /// checksum.
+    /// Static helper for hardware identity, key characters, the stream cipher and checksums. Only the
+    /// key alphabet (InitABC, IsABCChar) is filled; the other members return zero, null or false, so
+    /// callers get no hardware id, no decoded key and no checksum.
     /// </summary>
     static internal class LicenceHelper
     {
         private static ulong _hardwareID;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        static LicenceHelper() { }
+        static LicenceHelper() { InitABC(); }
 
         /// <summary>
         /// The getter always returns 0 and the setter discards its value, so a value written here
@@ -50,9 +50,19 @@ namespace ScreenCapture2.Licence
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetInt2ABC(UInt32 value) { return null; }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void InitABC() { }
+        private static void InitABC()
+        {
+            // The key alphabet: letters and digits without the look-alikes I, O, 0 and 1.
+            Int2ABC = System.Text.Encoding.ASCII.GetBytes("ABCDEFGHJKLMNPQRSTUVWXYZ23456789");
+            ABCSize = Int2ABC.Length;
+            ABC2Int = new int[256];
+            for (int i = 0; i < ABC2Int.Length; i++)
+                ABC2Int[i] = -1;
+            for (int i = 0; i < ABCSize; i++)
+                ABC2Int[Int2ABC[i]] = i;
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static bool IsABCChar(byte ch) { return false; }
+        internal static bool IsABCChar(byte ch) { return ABC2Int[ch] >= 0; }
 
         private static byte[] RC4_State;
         private static int RC4_I;
