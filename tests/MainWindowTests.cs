@@ -69,9 +69,9 @@ namespace Tests
             ui.ShowTarget();
             ui.Call("ButSelectWindow_Click");
             UiHost.Click(200, 45);
-            UiHost.WaitFor(() => ui.Run(() => ui.Field<Label>("lblChooseWindow").Text).Contains("not on this one"), 5000, "the hint");
+            UiHost.WaitFor(() => ui.Run(() => ui.Field<Label>("lblChooseWindow").Text).Contains("not on this one"), 5000, () => ui.Run(() => ui.Field<Label>("lblChooseWindow").Text));
             UiHost.Click(1200, 780);
-            UiHost.WaitFor(() => ui.Run(() => ui.Field<Label>("lblChooseWindow").Text).Contains("no window"), 5000, "the hint");
+            UiHost.WaitFor(() => ui.Run(() => ui.Field<Label>("lblChooseWindow").Text).Contains("no window"), 5000, () => ui.Run(() => ui.Field<Label>("lblChooseWindow").Text));
             Assert.Equal("SelectWindow", ui.State());
             ui.Call("butSelectWindow_MouseDown", false, null, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0));
             Assert.Equal("Start", ui.State());

@@ -101,6 +101,16 @@ namespace Tests
             return Field<object>("curGuiState").ToString();
         }
 
+        public static void WaitFor(Func<bool> condition, int ms, Func<string> what)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(watch.ElapsedMilliseconds < ms, "timed out waiting for " + what());
+                Thread.Sleep(50);
+            }
+        }
+
         public static void WaitFor(Func<bool> condition, int ms, string what)
         {
             Stopwatch watch = Stopwatch.StartNew();
@@ -120,12 +130,14 @@ namespace Tests
         }
 
         /// <summary>The text of a message box, which is then closed.</summary>
-        public string CloseMessageBox()
+        public string CloseMessageBox(Func<Form, bool> which = null)
         {
-            Form box = WaitForDialog();
+            Form box = WaitForDialog(which);
             return Run(() =>
             {
-                string text = string.Join(" ", box.Controls.Cast<Control>().Select(c => c.Text)) + " " + box.Text;
+                // Mono's message box draws its text itself and keeps it in a field.
+                FieldInfo message = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                string text = (message == null ? "" : message.GetValue(box) + " ") + string.Join(" ", box.Controls.Cast<Control>().Select(c => c.Text));
                 box.Close();
                 return text;
             });
