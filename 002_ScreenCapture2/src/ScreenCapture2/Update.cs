@@ -17,6 +17,7 @@ namespace ScreenCapture2
     {
         private readonly Label lblState = new Label();
         private readonly LinkLabel linkDownload = new LinkLabel();
+        private readonly Button butClose = new Button { Text = "Close", DialogResult = DialogResult.Cancel };
         private readonly bool silent;
 
         /// <summary>
@@ -26,13 +27,16 @@ namespace ScreenCapture2
         {
             this.silent = silent;
             Text = "Update";
-            ClientSize = new Size(360, 90);
+            ClientSize = new Size(360, 120);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterScreen;
             lblState.SetBounds(12, 12, 336, 36);
             linkDownload.SetBounds(12, 54, 336, 24);
             linkDownload.Visible = false;
             linkDownload.LinkClicked += (s, e) => Process.Start("explorer.exe", "\"" + linkDownload.Tag + "\"");
+            butClose.SetBounds(273, 86, 75, 26);
+            CancelButton = butClose;
+            Controls.Add(butClose);
             Controls.Add(lblState);
             Controls.Add(linkDownload);
         }
