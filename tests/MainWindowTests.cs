@@ -27,6 +27,17 @@ namespace Tests
         }
 
         [Fact]
+        public void DraggingTheBarMovesTheWindowAndAboutNamesTheLicence()
+        {
+            Point before = ui.Run(() => ui.Form.Location);
+            Process.Start("xdotool", string.Format("mousemove {0} {1} mousedown 1 sleep 0.2 mousemove {2} {3} sleep 0.3 mouseup 1", before.X + 60, before.Y + 5, before.X + 160, before.Y + 55)).WaitForExit();
+            UiHost.WaitFor(() => ui.Run(() => ui.Form.Location) == new Point(before.X + 100, before.Y + 50), 5000, "the move");
+            ui.Run(() => ui.Form.Location = before);
+            ui.Call("aboutToolStripMenuItem_Click", true);
+            Assert.Matches(@"(?s)ScreenCapture2 1\.0\.0.*Licence: (None|Invalid)", ui.CloseMessageBox());
+        }
+
+        [Fact]
         public void SettingsDialogSavesOnOkAndDropsOnCancel()
         {
             string before = UiHost.Settings().AutoStopTime;
@@ -150,6 +161,7 @@ namespace Tests
                 FrmTitleDesc dialog = (FrmTitleDesc)ui.WaitForDialog(f => f is FrmTitleDesc);
                 ui.Run(() => { dialog.txtRecTitle.Text = title; dialog.AcceptButton.PerformClick(); });
                 UiHost.WaitFor(() => ui.State() == "Recording", 5000, "the recording");
+                System.Threading.Thread.Sleep(1000);
                 ui.Call("StopRecord_Click", true);
                 UiHost.WaitFor(() => ui.State() == "Start", 30000, "the export");
                 Assert.Equal(title, settings.RecordTitle);
@@ -161,6 +173,28 @@ namespace Tests
             {
                 settings.AskForTitelAndDesc = false;
                 settings.Save();
+            }
+        }
+
+        [Fact]
+        public void StartWithOneRecordsTheNextWindowClickedUntilTheStopTime()
+        {
+            SettingsPreferences settings = UiHost.Settings();
+            settings.AutoFps = 5;
+            settings.AutoStopTime = "00:00:02";
+            ui.ShowTarget();
+            try
+            {
+                ui.Call("AutoRecord");
+                UiHost.Click(760, 420);
+                UiHost.WaitFor(() => ui.State() == "AutoRecording", 10000, "the automatic recording");
+                UiHost.WaitFor(() => ui.State() == "Start", 30000, "the stop and the export");
+                Assert.Equal("h264,5/1", Probe(ui.Field<string>("currentOutputFilename"), "codec_name,r_frame_rate"));
+            }
+            finally
+            {
+                settings.AutoStopTime = "00:00:00";
+                ui.Run(() => ui.Field<TextBox>("tb_durationEnd").Text = "00:00:00");
             }
         }
 
@@ -180,7 +214,7 @@ namespace Tests
                 ui.Call("StartRecord_Click");
                 UiHost.WaitFor(() => ui.State() == "Export", 8000, "the stop at the duration end");
                 UiHost.WaitFor(() => ui.State() == "Start", 30000, "the export");
-                Assert.Contains("shutdown /s /t 0", File.ReadAllText(record));
+                UiHost.WaitFor(() => File.ReadAllText(record).Contains("shutdown /s /t 0"), 5000, "the shutdown request");
             }
             finally
             {

@@ -166,6 +166,9 @@ namespace Tests
         public void SelectTarget()
         {
             ShowTarget();
+            // A dialog that just closed may still cover the target on the screen.
+            WaitFor(() => Run(() => Application.OpenForms.Cast<Form>().Count(f => f.Visible)) == 2, 5000, "the dialogs to close");
+            Thread.Sleep(300);
             Call("ButSelectWindow_Click");
             Assert.Equal("SelectWindow", State());
             Click(760, 420);

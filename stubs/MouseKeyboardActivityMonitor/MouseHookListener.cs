@@ -1,9 +1,11 @@
 // Stand-in for the MouseKeyboardActivityMonitor library (a global mouse hook, not served by
 // NuGet): MouseHookListener polls the pressed state of the mouse buttons anywhere on the screen
-// through user32's GetAsyncKeyState and GetCursorPos and raises MouseDownExt for each press.
+// through user32's GetAsyncKeyState and GetCursorPos on a thread of its own, and raises MouseDownExt
+// for each press on the thread that enabled it, as a hook's events come in that thread's queue.
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace MouseKeyboardActivityMonitor
@@ -25,45 +27,53 @@ namespace MouseKeyboardActivityMonitor
 
         private static readonly int[] keys = { 1, 2, 4 };
         private static readonly MouseButtons[] buttons = { MouseButtons.Left, MouseButtons.Right, MouseButtons.Middle };
-        private readonly Timer timer = new Timer { Interval = 10 };
         private readonly bool[] down = new bool[3];
+        private SynchronizationContext context;
+        private volatile bool enabled;
 
         public event EventHandler<MouseEventExtArgs> MouseDownExt;
 
         public MouseHookListener()
         {
-            timer.Tick += (s, e) => Poll();
+            Thread poll = new Thread(Poll) { IsBackground = true };
+            poll.Start();
         }
 
         public bool Enabled
         {
-            get { return timer.Enabled; }
+            get { return enabled; }
             set
             {
-                for (int i = 0; i < keys.Length; i++)
-                    down[i] = GetAsyncKeyState(keys[i]) < 0;
-                timer.Enabled = value;
+                context = SynchronizationContext.Current ?? new SynchronizationContext();
+                enabled = value;
             }
         }
 
         private void Poll()
         {
-            for (int i = 0; i < keys.Length; i++)
+            while (!disposed)
             {
-                bool pressed = GetAsyncKeyState(keys[i]) < 0;
-                if (pressed && !down[i] && MouseDownExt != null)
+                for (int i = 0; i < keys.Length; i++)
                 {
-                    Point p;
-                    GetCursorPos(out p);
-                    MouseDownExt(this, new MouseEventExtArgs(buttons[i], p));
+                    bool pressed = GetAsyncKeyState(keys[i]) < 0;
+                    if (pressed && !down[i] && enabled)
+                    {
+                        Point p;
+                        GetCursorPos(out p);
+                        MouseEventExtArgs args = new MouseEventExtArgs(buttons[i], p);
+                        context.Post(state => { if (enabled && MouseDownExt != null) MouseDownExt(this, args); }, null);
+                    }
+                    down[i] = pressed;
                 }
-                down[i] = pressed;
+                Thread.Sleep(10);
             }
         }
 
+        private volatile bool disposed;
+
         public void Dispose()
         {
-            timer.Dispose();
+            disposed = true;
         }
     }
 }

@@ -8,12 +8,16 @@
 #include <stdlib.h>
 #include <string.h>
 #include <unistd.h>
+#include <pthread.h>
 
 typedef struct { int left, top, right, bottom; } RECT;
 typedef struct { int x, y; } POINT;
 
+/* One connection of its own, used by one thread at a time (the mouse hook polls from another). */
 static Display *dpy;
-static Display *display(void) { if (!dpy) { XInitThreads(); dpy = XOpenDisplay(NULL); } return dpy; }
+static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
+static Display *display(void) { pthread_mutex_lock(&lock); if (!dpy) dpy = XOpenDisplay(NULL); return dpy; }
+#define RETURN(v) do { __typeof__(v) r_ = (v); pthread_mutex_unlock(&lock); return r_; } while (0)
 
 /* Window under the point: the deepest mapped child of the root that holds it. */
 void *WindowFromPoint(int x, int y) {
@@ -21,7 +25,7 @@ void *WindowFromPoint(int x, int y) {
     Window root = DefaultRootWindow(d), w = root, child;
     int cx, cy;
     while (XTranslateCoordinates(d, root, w, x, y, &cx, &cy, &child) && child) w = child;
-    return w == root ? NULL : (void *)w;
+    RETURN(w == root ? NULL : (void *)w);
 }
 
 /* Parent window, none (NULL) for a top-level window. */
@@ -29,9 +33,9 @@ void *GetParent(void *hwnd) {
     Display *d = display();
     Window root, parent, *children = NULL;
     unsigned int n;
-    if (!XQueryTree(d, (Window)hwnd, &root, &parent, &children, &n)) return NULL;
+    if (!XQueryTree(d, (Window)hwnd, &root, &parent, &children, &n)) RETURN((void *)NULL);
     if (children) XFree(children);
-    return parent == root ? NULL : (void *)parent;
+    RETURN(parent == root ? NULL : (void *)parent);
 }
 
 int SetForegroundWindow(void *hwnd) {
@@ -39,7 +43,7 @@ int SetForegroundWindow(void *hwnd) {
     XRaiseWindow(d, (Window)hwnd);
     XSetInputFocus(d, (Window)hwnd, RevertToParent, CurrentTime);
     XSync(d, False);
-    return 1;
+    RETURN(1);
 }
 
 /* Next child window of parent after childAfter (class and title are not matched here). */
@@ -47,13 +51,13 @@ void *FindWindowEx(void *parent, void *childAfter, const void *cls, const void *
     Display *d = display();
     Window root, par, *children = NULL, found = 0;
     unsigned int n, i, take = childAfter == NULL;
-    if (!XQueryTree(d, parent ? (Window)parent : DefaultRootWindow(d), &root, &par, &children, &n)) return NULL;
+    if (!XQueryTree(d, parent ? (Window)parent : DefaultRootWindow(d), &root, &par, &children, &n)) RETURN((void *)NULL);
     for (i = 0; i < n && !found; i++) {
         if (take) found = children[i];
         else if (children[i] == (Window)childAfter) take = 1;
     }
     if (children) XFree(children);
-    return (void *)found;
+    RETURN((void *)found);
 }
 
 int GetWindowRect(void *hwnd, RECT *r) {
@@ -61,10 +65,10 @@ int GetWindowRect(void *hwnd, RECT *r) {
     XWindowAttributes a;
     Window child;
     int x, y;
-    if (!XGetWindowAttributes(d, (Window)hwnd, &a)) return 0;
+    if (!XGetWindowAttributes(d, (Window)hwnd, &a)) RETURN(0);
     XTranslateCoordinates(d, (Window)hwnd, DefaultRootWindow(d), 0, 0, &x, &y, &child);
     r->left = x; r->top = y; r->right = x + a.width; r->bottom = y + a.height;
-    return 1;
+    RETURN(1);
 }
 
 int GetCursorPos(POINT *p) {
@@ -72,7 +76,7 @@ int GetCursorPos(POINT *p) {
     Window root, child;
     int wx, wy;
     unsigned int mask;
-    return XQueryPointer(d, DefaultRootWindow(d), &root, &child, &p->x, &p->y, &wx, &wy, &mask);
+    RETURN(XQueryPointer(d, DefaultRootWindow(d), &root, &child, &p->x, &p->y, &wx, &wy, &mask));
 }
 
 /* Pressed state (high bit) of the mouse buttons VK_LBUTTON 1, VK_RBUTTON 2, VK_MBUTTON 4. */
@@ -83,7 +87,7 @@ short GetAsyncKeyState(int vKey) {
     unsigned int mask = 0;
     XQueryPointer(d, DefaultRootWindow(d), &root, &child, &x, &y, &wx, &wy, &mask);
     unsigned int bit = vKey == 1 ? Button1Mask : vKey == 2 ? Button3Mask : vKey == 4 ? Button2Mask : 0;
-    return (mask & bit) ? (short)0x8000 : 0;
+    RETURN((mask & bit) ? (short)0x8000 : 0);
 }
 
 /* gdi32: makes a font in memory known to this process (through fontconfig). */
