@@ -375,14 +375,7 @@ namespace ScreenCapture2
             TimeSpan duration = DateTime.Now - this.startRecordTime;
             this.lbl_durationCurrent.Text = duration.ToString(@"hh\:mm\:ss");
             this.lbl_durationCurrent.ForeColor = this.isHighLoad ? Color.Red : this.ForeColor;
-            if (this.showPreview)
-            {
-                Image old = this.previewImage;
-                this.previewImage = this.capture.CaptureWindow(this.id) ?? old;
-                if (old != this.previewImage && old != null)
-                    old.Dispose();
-                this.picPreview.Invalidate();
-            }
+            this.picPreview_Click(this, EventArgs.Empty);
             TimeSpan end;
             if (TimeSpan.TryParse(this.tb_durationEnd.Text, out end) && end > TimeSpan.Zero && duration >= end)
                 this.StopRecord();
