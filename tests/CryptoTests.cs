@@ -37,7 +37,9 @@ namespace Tests
         [Fact]
         public void FingerPrintPacketsHaveTheHeaderAndTheMarkers()
         {
-            var packets = TsFingerPrint.CreateFingerPrint("Title", "Desc");
+            long before = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds;
+            var packets = TsFingerPrint.CreateFingerPrint("Title", "A description of the whole take");
+            long after = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds;
             Assert.Equal(185 / 11, packets.Count);
             for (int i = 0; i < packets.Count; i++)
             {
@@ -45,6 +47,9 @@ namespace Tests
                 Assert.Equal(new byte[] { 0x47, 0x00, (byte)(0x10 + i % 16) }, packets[i].Take(3));
                 Assert.Equal(new byte[] { 0x3C, 0x57 }, packets[i].Skip(3 + 14).Take(2));
                 Assert.Equal(new byte[] { 0x3A, 0x6E, 0x6F, 0x74, 0x3E }, packets[i].Skip(3 + 33).Take(5));
+                // The title and its terminator, then the timestamp after the description's terminator.
+                Assert.Equal(Encoding.UTF8.GetBytes("Title\0"), packets[i].Skip(3).Take(6));
+                Assert.InRange(BitConverter.ToInt64(packets[i], 3 + 38), before, after);
             }
             string file = Path.GetTempFileName();
             File.WriteAllBytes(file, new byte[] { 1, 2, 3, 4 });

@@ -151,11 +151,15 @@ namespace Tests
             ui.Call("supVidToolStripMenuItem_Click");
             Form browser = ui.WaitForDialog(f => f is Browser);
             Assert.EndsWith("/prog/page.php?id=2", ui.Run(() => browser.Controls[0].Controls[0].Text));
+            // Enter again in the address box: the page rewrite stays a single handler.
+            MethodInfo enter = typeof(Browser).GetMethod("TB_url_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
+            WebBrowser web = ui.Run(() => { enter.Invoke(browser, new object[] { null, new KeyEventArgs(Keys.Enter) }); return (WebBrowser)typeof(Browser).GetField("webBrowser", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(browser); });
+            Assert.Single(((Delegate)typeof(WebBrowser).GetField("DocumentCompleted", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(web)).GetInvocationList());
             ui.Run(() => browser.Close());
         }
 
         [Fact]
-        public void DisableStylesRemovesWhatEachFlagNames()
+        public void PageRewriteHidesTheBodyAndDisableStylesRemovesWhatEachFlagNames()
         {
             const string page = "<html><head><style>h1{color:red}</style><link rel=\"stylesheet\" href=\"a.css\"><link rel=\"icon\" href=\"i.png\"></head>"
                 + "<body><h1 style=\"color:blue\">T</h1></body></html>";
@@ -164,6 +168,8 @@ namespace Tests
             Assert.Equal(page.Replace("<style>h1{color:red}</style>", ""), run(true, false, false));
             Assert.Equal(page.Replace("<link rel=\"stylesheet\" href=\"a.css\">", ""), run(false, true, false));
             Assert.Equal(page.Replace(" style=\"color:blue\"", ""), run(false, false, true));
+            MethodInfo hide = typeof(Browser).GetMethod("addStyleInlineToHideAllBesideVideos", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.Equal("<body class=\"a\" style=\"visibility: hidden\">x</body>", ui.Run(() => { using (Browser b = new Browser()) return (string)hide.Invoke(b, new object[] { "<body class=\"a\">x</body>" }); }));
         }
     }
 }

@@ -25,18 +25,12 @@ namespace ScreenCapture2 {
         }
 
         /// <summary>
-        /// The control is created lazily. Every Enter press attaches one more DocumentCompleted
-        /// handler, so after n navigations the rewrite runs n times per page load.
+        /// The control is created lazily, with the one DocumentCompleted handler that rewrites
+        /// each page it loads.
         /// </summary>
         private void TB_url_KeyDown(object sender, KeyEventArgs e) {
-            if (webBrowser == null)
+            if (webBrowser == null) {
                 webBrowser = new WebBrowser();
-
-            if (e.KeyCode == Keys.Enter) {
-                webBrowser.Navigate(TB_url.Text);
-                webBrowser.Parent = tableLayoutPanel1;
-                webBrowser.Dock = DockStyle.Fill;
-
                 webBrowser.DocumentCompleted += (s, args) => {
                     // Setting DocumentText loads about:blank and raises DocumentCompleted again.
                     // Returning here stops the handler from rewriting its own output without end.
@@ -51,6 +45,12 @@ namespace ScreenCapture2 {
 
                     webBrowser.DocumentText = docString;
                 };
+            }
+
+            if (e.KeyCode == Keys.Enter) {
+                webBrowser.Navigate(TB_url.Text);
+                webBrowser.Parent = tableLayoutPanel1;
+                webBrowser.Dock = DockStyle.Fill;
 
                 // SuppressKeyPress keeps Enter from reaching the TextBox, which prevents the beep.
                 e.Handled = true;
@@ -97,8 +97,8 @@ namespace ScreenCapture2 {
             MatchCollection mc = Regex.Matches(docString, pattern);
             if (mc.Count > 0) {
                 pattern =
-                docString = Regex.Replace(docString, pattern, string.Format("{0}{1}{2}",
-                                                                                singBody, " style=\"visibility: hidden\" ", endBody
+                docString = Regex.Replace(docString, pattern, string.Format("{0}{1}",
+                                                                                "$0", " style=\"visibility: hidden\""
                                                                            ));
             }
 

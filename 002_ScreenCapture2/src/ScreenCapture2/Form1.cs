@@ -1101,6 +1101,7 @@ namespace ScreenCapture2
             {
 
             }
+            u.Dispose();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -47,7 +47,7 @@ namespace ScreenCapture2
                     {
                         // The layout is title, zero byte, description, zero byte. If both texts
                         // plus the two terminators exceed 185 bytes, the read or index write
-                        // throws.
+                        // throws; past 177 bytes, the timestamp write does.
                         recTitleBytesFromMemory.Read(tsPayLoad, currentPosition, recTitleBytes.Length);
                         currentPosition = recTitleBytes.Length;
 
@@ -60,14 +60,13 @@ namespace ScreenCapture2
                         tsPayLoad[currentPosition] = new byte();
                         ++currentPosition;
 
-                        // The value is milliseconds since the Unix epoch, but DateTime.Now is
-                        // local, so the UTC offset is included in it.
+                        // The value is milliseconds since the Unix epoch.
                         DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-                        long epochInMiliSeconds = (long)(DateTime.Now - epoch).TotalMilliseconds;
+                        long epochInMiliSeconds = (long)(DateTime.UtcNow - epoch).TotalMilliseconds;
                         byte[] timestampBytes = BitConverter.GetBytes(epochInMiliSeconds);
-                        // The 8 timestamp bytes go to payload offset 0 in machine byte order, over
-                        // the first bytes written there.
-                        Array.Copy(timestampBytes, tsPayLoad, 8);
+                        // The 8 timestamp bytes follow the second terminator, in machine byte order.
+                        Array.Copy(timestampBytes, 0, tsPayLoad, currentPosition, 8);
+                        currentPosition += 8;
 
                         tsPayLoadInMemory.Read(tsPayLoad, currentPosition, tsPayLoad.Length - currentPosition);
 
