@@ -37,9 +37,9 @@ namespace Tests
         [Fact]
         public void FingerPrintPacketsHaveTheHeaderAndTheMarkers()
         {
-            long before = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds;
+            long before = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
             var packets = TsFingerPrint.CreateFingerPrint("Title", "A description of the whole take");
-            long after = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds;
+            long after = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
             Assert.Equal(185 / 11, packets.Count);
             for (int i = 0; i < packets.Count; i++)
             {

@@ -97,9 +97,7 @@ namespace ScreenCapture2 {
             MatchCollection mc = Regex.Matches(docString, pattern);
             if (mc.Count > 0) {
                 pattern =
-                docString = Regex.Replace(docString, pattern, string.Format("{0}{1}",
-                                                                                "$0", " style=\"visibility: hidden\""
-                                                                           ));
+                docString = Regex.Replace(docString, pattern, "$0 style=\"visibility: hidden\"");
             }
 
             return docString;
