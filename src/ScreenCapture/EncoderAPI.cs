@@ -108,7 +108,7 @@ namespace ScreenCapture {
         private const int H264_Encode_VBR = 2;
         private const int H264_Encode_TQM = 3;
 
-        private IntPtr pDllRecode;
+        private IntPtr pDllEncoder;
 
         public IntPtr FunctionCallDoEncode;
         public IntPtr FunctionCallPutFrame;
@@ -119,22 +119,22 @@ namespace ScreenCapture {
             // On failure, only a message is shown. GetProcAddress on a zero handle returns zero,
             // so every function field is then IntPtr.Zero. Callers must check a field before
             // turning it into a delegate.
-            pDllRecode = NativeMethods.LoadLibrary("Videaprep/EncoderDLL.dll");
-            if (pDllRecode == IntPtr.Zero) {
+            pDllEncoder = NativeMethods.LoadLibrary("Videaprep/EncoderDLL.dll");
+            if (pDllEncoder == IntPtr.Zero) {
                 MessageBox.Show("Failed to load ecoder.Check if all components are registrated!");
             }
 
             // Export names must match the DLL exactly, including case.
-            FunctionCallDoEncode = NativeMethods.GetProcAddress(pDllRecode, "DoEncode");
+            FunctionCallDoEncode = NativeMethods.GetProcAddress(pDllEncoder, "DoEncode");
             if (FunctionCallDoEncode == IntPtr.Zero) {
                 MessageBox.Show("No encoder main start function founded!");
             }
 
-            FunctionCallPutFrame = NativeMethods.GetProcAddress(pDllRecode, "PutFrame");
+            FunctionCallPutFrame = NativeMethods.GetProcAddress(pDllEncoder, "PutFrame");
             if (FunctionCallPutFrame == IntPtr.Zero) {
                 MessageBox.Show("No support-tool putframe function founded!");
             }
-            FunctionCallClose = NativeMethods.GetProcAddress(pDllRecode, "Close");
+            FunctionCallClose = NativeMethods.GetProcAddress(pDllEncoder, "Close");
             if (FunctionCallClose == IntPtr.Zero) {
                 MessageBox.Show("No support-tool close function founded!");
             }

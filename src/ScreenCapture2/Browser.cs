@@ -66,34 +66,34 @@ namespace ScreenCapture2 {
         }
 
         private string addStyleInternal(string docString) {
-            const string singUp = "<head>";
+            const string startHead = "<head>";
             const string endHead = "</head>";
-            const string singStyle = "<style type=\"text/css\">";
+            const string startStyle = "<style type=\"text/css\">";
             const string endStyle = "</style>";
 
             string pattern;
 
             // The lookbehind and lookahead capture only the text between the head tags. mc[0]
             // throws if no match exists.
-            pattern = "(?i)" + "(?<=" + singUp + ")[^>]+(?=" + endHead + ")";
+            pattern = "(?i)" + "(?<=" + startHead + ")[^>]+(?=" + endHead + ")";
             MatchCollection mc = Regex.Matches(docString, pattern);
             pattern =
             docString = Regex.Replace(docString, pattern, string.Format("{0}{1}{2}{3}{4}{5}",
-                                                                            singStyle, " H1, H2 {color: red;} ", endStyle,
-                                                                            singUp, mc[0].Value, endHead
+                                                                            startStyle, " H1, H2 {color: red;} ", endStyle,
+                                                                            startHead, mc[0].Value, endHead
                                                                        ));
 
             return docString;
         }
 
         private string addStyleInlineToHideAllBesideVideos(string docString) {
-            const string singBody = "<body ";
+            const string startBody = "<body ";
             const string endBody = ">";
             string pattern;
 
             // Captures the attributes of a body tag. The tag must have at least one attribute
             // after "<body ", or nothing matches and the document is returned unchanged.
-            pattern = "(?i)" + "(?<=" + singBody + ")[^>]+(?=" + endBody + ")";
+            pattern = "(?i)" + "(?<=" + startBody + ")[^>]+(?=" + endBody + ")";
             MatchCollection mc = Regex.Matches(docString, pattern);
             if (mc.Count > 0) {
                 pattern =

@@ -69,7 +69,7 @@ namespace ScreenCapture2
         private bool useAviExport;
         private bool useAc3Encoder;
         private bool useWavExport;
-        private FontFamily ff;
+        private FontFamily fontFamily;
         private Font font;
         private MouseHookListener m_mouseListener;
         private bool inSelectMode;
@@ -96,7 +96,7 @@ namespace ScreenCapture2
         private long encoded_frames_cnt;
         private bool useCapture;
         private bool showPreview;
-        private IntPtr id;
+        private IntPtr selectedWindowHandle;
         private ScreenCapture.EncoderAPI api;
         private Image previewImage;
         private int out_width;
@@ -123,7 +123,7 @@ namespace ScreenCapture2
         /// from the dictionary does not dispose it.
         /// </summary>
         private Dictionary<long, Bitmap> aviImageDic;
-        private DateTime lastAviWirte;
+        private DateTime lastAviWrite;
         private long lastAviExportFrameNo;
         private byte[] aviBuffer;
         private bool doShutdown;
@@ -131,7 +131,7 @@ namespace ScreenCapture2
         /// Starts as GuiState.Start, the member with value 0.
         /// </summary>
         private Form1.GuiState curGuiState;
-        private bool recoringStatedInAutoRec;
+        private bool recordingStartedInAutoRec;
         private Point MouseOffset;
 
         private IContainer components;
@@ -164,7 +164,7 @@ namespace ScreenCapture2
         private Label lbl_durationEnd;
         private TextBox tb_durationEnd;
         private Button butToggleShutdown;
-        private Panel panlProgress;
+        private Panel panelProgress;
         private ProgressBar progressBar;
         public Panel panelMain;
         private ToolStripMenuItem aboutToolStripMenuItem;
@@ -451,13 +451,13 @@ namespace ScreenCapture2
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void comboBox1_MouseLeave(object sender, EventArgs e)
+        private void cbRecordFps_MouseLeave(object sender, EventArgs e)
         {
             this.toolTipMainWindow.Hide(this.cbRecordFps);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void comboBox1_MouseEnter(object sender, EventArgs e)
+        private void cbRecordFps_MouseEnter(object sender, EventArgs e)
         {
             this.toolTipMainWindow.Show("Frames per second of the recording", this.cbRecordFps, 0, this.cbRecordFps.Height);
         }
@@ -488,7 +488,7 @@ namespace ScreenCapture2
         {
             SettingsPreferences settings = SettingsPreferences.Current;
             this.currentOutputFilename = null;
-            Rectangle window = this.capture.GetWindowRectangle(this.id);
+            Rectangle window = this.capture.GetWindowRectangle(this.selectedWindowHandle);
             if (window.Size != this.orgWindowRect.Size || this.captureSize.Width < 2 || this.captureSize.Height < 2)
             {
                 // The window was resized or closed since it was selected: it has to be selected again.
@@ -585,7 +585,7 @@ namespace ScreenCapture2
                 handle = parent;
             this.inSelectMode = false;
             this.m_mouseListener.Enabled = false;
-            this.id = handle;
+            this.selectedWindowHandle = handle;
             this.subWindows = new List<SubWindow>();
             for (IntPtr child = NativeMethods.FindWindowEx(handle, IntPtr.Zero, null, null); child != IntPtr.Zero; child = NativeMethods.FindWindowEx(handle, child, null, null))
                 this.subWindows.Add(new SubWindow(child, this.capture.GetWindowRectangle(child)));
@@ -616,7 +616,7 @@ namespace ScreenCapture2
             this.SwitchGui(GuiState.CropMode);
             if (this.inAutoSelectMode)
             {
-                this.recoringStatedInAutoRec = true;
+                this.recordingStartedInAutoRec = true;
                 this.StartRecord_Click(this, EventArgs.Empty);
             }
         }
@@ -628,7 +628,7 @@ namespace ScreenCapture2
             if (!this.showPreview)
                 return;
             Image old = this.previewImage;
-            this.previewImage = this.capture.CaptureWindow(this.id) ?? old;
+            this.previewImage = this.capture.CaptureWindow(this.selectedWindowHandle) ?? old;
             if (old != this.previewImage && old != null)
                 old.Dispose();
             this.picPreview.Invalidate();
@@ -677,7 +677,7 @@ namespace ScreenCapture2
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ActivateWindow()
         {
-            Form1.SetForegroundWindow(this.id);
+            Form1.SetForegroundWindow(this.selectedWindowHandle);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -738,7 +738,7 @@ namespace ScreenCapture2
         private void ShowExportFin()
         {
             this.doProgressBar = false;
-            this.recoringStatedInAutoRec = false;
+            this.recordingStartedInAutoRec = false;
             this.inAutoSelectMode = false;
             this.SwitchGui(GuiState.Start);
             if (this.errorCode != ErrorCodes.NoError)
@@ -767,13 +767,13 @@ namespace ScreenCapture2
                 this.lblChooseWindow.Text = "Click on the window to record.";
             this.panelLoaded.Visible = state == GuiState.CropMode;
             this.panelRecording.Visible = recording;
-            this.panlProgress.Visible = state == GuiState.Export;
+            this.panelProgress.Visible = state == GuiState.Export;
             this.picPreview.Visible = state == GuiState.CropMode || recording;
             this.butSelectWindow.Enabled = this.butSettings.Enabled = !recording && state != GuiState.Export;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void panel1_MouseMove(object sender, MouseEventArgs e)
+        private void panel2_MouseMove(object sender, MouseEventArgs e)
         {
             if (e.Button != MouseButtons.Left)
                 return;
@@ -783,14 +783,14 @@ namespace ScreenCapture2
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void panel1_MouseDown(object sender, MouseEventArgs e)
+        private void panel2_MouseDown(object sender, MouseEventArgs e)
         {
             Control panel = (Control)sender;
             this.MouseOffset = new Point(-e.X - panel.Left, -e.Y - panel.Top);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void panel1_MouseUp(object sender, MouseEventArgs e)
+        private void panel2_MouseUp(object sender, MouseEventArgs e)
         {
             this.MouseOffset = Point.Empty;
         }
@@ -970,10 +970,10 @@ namespace ScreenCapture2
                     File.Delete(wav);
             }
             while (this.workerHelper.IsBusy)
-                Utils.Util.Wait2(20);
+                Utils.Util.Wait(20);
             ((EncoderAPI.Close)Marshal.GetDelegateForFunctionPointer(this.api.FunctionCallClose, typeof(EncoderAPI.Close)))();
             while (this.worker.IsBusy)
-                Utils.Util.Wait2(20);
+                Utils.Util.Wait(20);
             this.ShowExport();
         }
 
@@ -1062,8 +1062,8 @@ namespace ScreenCapture2
                 Form1.fonts.AddMemoryFont(memory, data.Length);
                 Form1.AddFontMemResourceEx(memory, (uint)data.Length, IntPtr.Zero, ref count);
                 // AddFontMemResourceEx makes the font known by its name to the whole program.
-                this.ff = Form1.fonts.Families[0];
-                this.font = new Font(this.ff.Name, 8.25f);
+                this.fontFamily = Form1.fonts.Families[0];
+                this.font = new Font(this.fontFamily.Name, 8.25f);
             }
         }
 
@@ -1188,7 +1188,7 @@ namespace ScreenCapture2
             this.lbl_durationEnd = new Label();
             this.tb_durationEnd = new TextBox();
             this.butToggleShutdown = new Button();
-            this.panlProgress = new Panel();
+            this.panelProgress = new Panel();
             this.progressBar = new ProgressBar();
             this.panelMain = new Panel();
             this.SuspendLayout();
@@ -1197,12 +1197,12 @@ namespace ScreenCapture2
             this.panel2.Cursor = Cursors.SizeAll;
             this.panel2.Dock = DockStyle.Top;
             this.panel2.Height = 12;
-            this.panel2.MouseDown += new MouseEventHandler(this.panel1_MouseDown);
-            this.panel2.MouseMove += new MouseEventHandler(this.panel1_MouseMove);
-            this.panel2.MouseUp += new MouseEventHandler(this.panel1_MouseUp);
+            this.panel2.MouseDown += new MouseEventHandler(this.panel2_MouseDown);
+            this.panel2.MouseMove += new MouseEventHandler(this.panel2_MouseMove);
+            this.panel2.MouseUp += new MouseEventHandler(this.panel2_MouseUp);
             // panelMain
             this.panelMain.Dock = DockStyle.Fill;
-            this.panelMain.Controls.AddRange(new Control[] { this.butSettings, this.butSelectWindow, this.lblChooseWindow, this.picPreview, this.panelLoaded, this.panelRecording, this.panlProgress });
+            this.panelMain.Controls.AddRange(new Control[] { this.butSettings, this.butSelectWindow, this.lblChooseWindow, this.picPreview, this.panelLoaded, this.panelRecording, this.panelProgress });
             this.butSettings.SetBounds(4, 4, 72, 24);
             this.butSettings.Text = "Settings";
             this.butSettings.Click += new EventHandler(this.ButSettings_Click);
@@ -1240,8 +1240,8 @@ namespace ScreenCapture2
             this.cbRecordFps.DropDownStyle = ComboBoxStyle.DropDownList;
             this.cbRecordFps.Items.AddRange(new object[] { "5", "10", "15", "20", "25", "30" });
             this.cbRecordFps.SelectedIndexChanged += new EventHandler(this.cbRecordFps_SelectedIndexChanged);
-            this.cbRecordFps.MouseEnter += new EventHandler(this.comboBox1_MouseEnter);
-            this.cbRecordFps.MouseLeave += new EventHandler(this.comboBox1_MouseLeave);
+            this.cbRecordFps.MouseEnter += new EventHandler(this.cbRecordFps_MouseEnter);
+            this.cbRecordFps.MouseLeave += new EventHandler(this.cbRecordFps_MouseLeave);
             this.butStartRecord.SetBounds(60, 71, 102, 24);
             this.butStartRecord.Text = "Record";
             this.butStartRecord.Click += new EventHandler(this.StartRecord_Click);
@@ -1266,9 +1266,9 @@ namespace ScreenCapture2
             this.butStopRecord.Click += new EventHandler(this.StopRecord_Click);
             this.lbl_durationCurrent.SetBounds(0, 36, 162, 20);
             this.lbl_durationCurrent.Text = "00:00:00";
-            // panlProgress
-            this.panlProgress.SetBounds(4, 34, 316, 40);
-            this.panlProgress.Controls.Add(this.progressBar);
+            // panelProgress
+            this.panelProgress.SetBounds(4, 34, 316, 40);
+            this.panelProgress.Controls.Add(this.progressBar);
             this.progressBar.SetBounds(0, 8, 316, 20);
             // timer1
             this.timer1.Interval = 250;

@@ -130,10 +130,10 @@ namespace ScreenCapture2
                 byte[] tsScramblingAndCCJustPayload = new byte[] { (byte)(0x10 + continuityCounter) };
 
                 // marker bytes to identify a fingerprint
-                byte[] logo = new byte[] { 0x3C, 0x57, 0x3A, 0x6E, 0x6F, 0x74, 0x3E };
+                byte[] marker = new byte[] { 0x3C, 0x57, 0x3A, 0x6E, 0x6F, 0x74, 0x3E };
 
                 // This is 3, the header size, and the payload is copied in after it.
-                int length1 = syncByte.Length + tsErrorPUSIPriorityPidL.Length + tsScramblingAndCCJustPayload.Length;
+                int headerLength = syncByte.Length + tsErrorPUSIPriorityPidL.Length + tsScramblingAndCCJustPayload.Length;
 
                 byte[] tp = new byte[TSPacketLength];
 
@@ -144,16 +144,16 @@ namespace ScreenCapture2
                 // The marker bytes sit at fixed payload offsets 14-15 and 33-37. They overwrite
                 // whatever title or description bytes lie there, so a reader finds them at header
                 // offset + 14 and + 33.
-                payload[14] = logo[0];
-                payload[15] = (byte)logo[1];
-                payload[33] = (byte)logo[2];
-                payload[34] = (byte)logo[3];
-                payload[35] = (byte)logo[4];
-                payload[36] = (byte)logo[5];
-                payload[37] = (byte)logo[6];
+                payload[14] = marker[0];
+                payload[15] = (byte)marker[1];
+                payload[33] = (byte)marker[2];
+                payload[34] = (byte)marker[3];
+                payload[35] = (byte)marker[4];
+                payload[36] = (byte)marker[5];
+                payload[37] = (byte)marker[6];
 
                 // Write data out to first packet
-                Array.Copy(payload, 0, tp, length1, 185);
+                Array.Copy(payload, 0, tp, headerLength, 185);
 
                 return tp;
             }

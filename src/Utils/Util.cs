@@ -124,7 +124,7 @@ namespace Utils
         /// Do not use Sleep, but sit and wait for given time
         /// </summary>
         /// <param name="milliseconds"></param>
-        public static void Wait2(int milliseconds)
+        public static void Wait(int milliseconds)
         {
             DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
             while (DateTime.Now < end)
