@@ -103,7 +103,7 @@ namespace ScreenCapture {
 		public const int H264_AVCHD_20 = 75;
 
         //define H264 bitrates
-        private const int H264_Encode_CBR = 0;
+        public const int H264_Encode_CBR = 0;
         private const int H264_Encode_CQT = 1;
         private const int H264_Encode_VBR = 2;
         private const int H264_Encode_TQM = 3;

@@ -77,7 +77,6 @@ namespace ScreenCapture2 {
             // throws if no match exists.
             pattern = "(?i)" + "(?<=" + startHead + ")[^>]+(?=" + endHead + ")";
             MatchCollection mc = Regex.Matches(docString, pattern);
-            pattern =
             docString = Regex.Replace(docString, pattern, string.Format("{0}{1}{2}{3}{4}{5}",
                                                                             startStyle, " H1, H2 {color: red;} ", endStyle,
                                                                             startHead, mc[0].Value, endHead
@@ -96,7 +95,6 @@ namespace ScreenCapture2 {
             pattern = "(?i)" + "(?<=" + startBody + ")[^>]+(?=" + endBody + ")";
             MatchCollection mc = Regex.Matches(docString, pattern);
             if (mc.Count > 0) {
-                pattern =
                 docString = Regex.Replace(docString, pattern, "$0 style=\"visibility: hidden\"");
             }
 

@@ -333,7 +333,7 @@ namespace ScreenCapture2
             }
             EncoderAPI.DoEncode doEncode = (EncoderAPI.DoEncode)Marshal.GetDelegateForFunctionPointer(this.api.FunctionCallDoEncode, typeof(EncoderAPI.DoEncode));
             if (doEncode(logfile, true, this.DemoMode, this.captureSize.Width, this.captureSize.Height, this.fps, tempVideo, this.out_fps,
-                    this.out_width, this.out_height, this.out_sarX, this.out_sarY, 0, 0, 0, 0, EncoderAPI.H264_HIGH, 0, this.out_bitrate, 0) != 0)
+                    this.out_width, this.out_height, this.out_sarX, this.out_sarY, 0, 0, 0, 0, EncoderAPI.H264_HIGH, EncoderAPI.H264_Encode_CBR, this.out_bitrate, 0) != 0)
                 this.errorCode = ErrorCodes.VideoEncoderError;
         }
 
@@ -1088,9 +1088,7 @@ namespace ScreenCapture2
                 return;
             }
 
-            Update u = null;
-
-            u = new Update(false);
+            Update u = new Update(false);
             // Any exception raised while the dialog is shown is swallowed, so a failed update
             // check never reaches the caller.
             try
@@ -1115,7 +1113,6 @@ namespace ScreenCapture2
         private void SetPicPreviewCursor()
         {
             this.picPreview.Cursor = this.showPreview ? Cursors.Hand : Cursors.Default;
-            return;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

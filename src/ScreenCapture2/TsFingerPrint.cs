@@ -32,7 +32,7 @@ namespace ScreenCapture2
                 // One packet is built per step, and the count depends only on the title length.
                 // For example, a 10-byte title gives 185 / 16 = 11 packets. A title of 180 bytes
                 // or more gives an empty list. A null title or description throws in GetBytes.
-                int iterations = (int)(185 / (recTitleBytes.Length + 6));
+                int iterations = 185 / (recTitleBytes.Length + 6);
 
                 int continuityCounter = 0;
                 for (int i = 0; i < iterations; ++i)
@@ -145,12 +145,12 @@ namespace ScreenCapture2
                 // whatever title or description bytes lie there, so a reader finds them at header
                 // offset + 14 and + 33.
                 payload[14] = marker[0];
-                payload[15] = (byte)marker[1];
-                payload[33] = (byte)marker[2];
-                payload[34] = (byte)marker[3];
-                payload[35] = (byte)marker[4];
-                payload[36] = (byte)marker[5];
-                payload[37] = (byte)marker[6];
+                payload[15] = marker[1];
+                payload[33] = marker[2];
+                payload[34] = marker[3];
+                payload[35] = marker[4];
+                payload[36] = marker[5];
+                payload[37] = marker[6];
 
                 // Write data out to first packet
                 Array.Copy(payload, 0, tp, headerLength, 185);
