@@ -79,7 +79,7 @@ namespace Tests
         {
             ui.ShowTarget();
             ui.Call("ButSelectWindow_Click");
-            UiHost.Click(200, 45);
+            UiHost.Click(200, 100);
             UiHost.WaitFor(() => ui.Run(() => ui.Field<Label>("lblChooseWindow").Text).Contains("not on this one"), 5000, () => ui.Run(() => ui.Field<Label>("lblChooseWindow").Text));
             UiHost.Click(1200, 780);
             UiHost.WaitFor(() => ui.Run(() => ui.Field<Label>("lblChooseWindow").Text).Contains("no window"), 5000, () => ui.Run(() => ui.Field<Label>("lblChooseWindow").Text));
